@@ -5,7 +5,6 @@ using AutoMapper;
 using SysaTro.Lib.Data.Query;
 using SysaTro.Lib.Utils.Core.Helpers;
 using SysaTro.Module.Wcs.Domain.EnumCommon;
-using SysaTro.Module.WCS.Application.containersService.ViewModels;
 using SysaTro.Module.WCS.Application.requesttaskslogService.ViewModels;
 using SysaTro.Module.WCS.Application.requesttasksService.ViewModels;
 using SysaTro.Module.WCS.Application.stackertasksService.ViewModels;
@@ -16,6 +15,7 @@ using SysaTro.Module.WCS.Domain.conveyortasks;
 using SysaTro.Module.WCS.Domain.requesttasks;
 using SysaTro.Module.WCS.Domain.requesttasks.Models;
 using SysaTro.Module.WCS.Domain.requesttaskslog;
+using SysaTro.Module.WCS.Domain.requesttaskslog.Models;
 using SysaTro.Module.WCS.Domain.stackertasks;
 using SysaTro.Module.WCS.Infrastructure;
 using SysaTro.Module.WCS.Infrastructure.Repositories;
@@ -160,10 +160,10 @@ namespace SysaTro.Module.WCS.Application.requesttasksService
                 if (model.taskType == TaskRequestType.conveyors)
                 {
                     InterfaceConfiguration requestConveyorsUrl = null;
-                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Close && it.InterfaceName == "输送线任务申请" && it.AreaId == 0);
+                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "输送线任务申请" && it.AreaId == 0);
                     if (InterfaceConfig1 == null)
                     {
-                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Close && it.InterfaceName == "输送线任务申请" && it.AreaId == model.areaId);
+                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "输送线任务申请" && it.AreaId == model.areaId);
                         if (InterfaceConfig2 == null) return ResultModel.Failed("未配置输送线任务申请接口地址!");
                         else requestConveyorsUrl = InterfaceConfig2;
                     }
@@ -198,10 +198,10 @@ namespace SysaTro.Module.WCS.Application.requesttasksService
                 else if (model.taskType == TaskRequestType.stackerin)
                 {
                     InterfaceConfiguration setStackerUrl = null;
-                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Close && it.InterfaceName == "堆垛机入库申请" && it.AreaId == 0);
+                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "堆垛机入库申请" && it.AreaId == 0);
                     if (InterfaceConfig1 == null)
                     {
-                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Close && it.InterfaceName == "堆垛机入库申请" && it.AreaId == model.areaId);
+                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "堆垛机入库申请" && it.AreaId == model.areaId);
                         if (InterfaceConfig2 == null) return ResultModel.Failed("未配置堆垛机入库申请接口地址!");
                         else setStackerUrl = InterfaceConfig2;
                     }
@@ -235,10 +235,10 @@ namespace SysaTro.Module.WCS.Application.requesttasksService
                 else if (model.taskType == TaskRequestType.autoDev)
                 {
                     InterfaceConfiguration autoDevRequestUrl = null;
-                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Close && it.InterfaceName == "自动化设备任务申请" && it.AreaId == 0);
+                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "自动化设备任务申请" && it.AreaId == 0);
                     if (InterfaceConfig1 == null)
                     {
-                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Close && it.InterfaceName == "自动化设备任务申请" && it.AreaId == model.areaId);
+                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "自动化设备任务申请" && it.AreaId == model.areaId);
                         if (InterfaceConfig2 == null) return ResultModel.Failed("未配置自动化设备任务申请接口地址!");
                         else autoDevRequestUrl = InterfaceConfig2;
                     }
@@ -274,10 +274,10 @@ namespace SysaTro.Module.WCS.Application.requesttasksService
                 else if (model.taskType == TaskRequestType.rgvtask)
                 {
                     InterfaceConfiguration requestExecuteUrl = null;
-                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Close && it.InterfaceName == "堆垛机执行申请" && it.AreaId == 0);
+                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "堆垛机执行申请" && it.AreaId == 0);
                     if (InterfaceConfig1 == null)
                     {
-                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Close && it.InterfaceName == "堆垛机执行申请" && it.AreaId == model.areaId);
+                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "堆垛机执行申请" && it.AreaId == model.areaId);
                         if (InterfaceConfig2 == null) return ResultModel.Failed("未配置堆垛机执行申请接口地址!");
                         else requestExecuteUrl = InterfaceConfig2;
                     }

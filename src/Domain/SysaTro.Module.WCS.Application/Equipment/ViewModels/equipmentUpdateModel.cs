@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using SysaTro.Module.WCS.Domain.EnumCommon;
-using SysaTro.Lib.Utils.Core.Resource;
 
 namespace SysaTro.Module.WCS.Application.equipmentService.ViewModels
 {
