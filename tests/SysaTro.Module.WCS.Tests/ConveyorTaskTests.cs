@@ -29,18 +29,16 @@ namespace SysaTro.Module.WCS.Tests
             _wcs = wcs;
         }
 
-        private static string U(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
-
         private async Task<conveyortasksEntity> NewTask(FacilityTaskState state, TaskType type = TaskType.来料请求, string refTaskId = null)
         {
-            var id = U("CT");
+            var id = WcsFixture.Uid("CT");
             Assert.True((await Tasks.Add(new conveyortasksAddModel { taskId = id, refTaskId = refTaskId, containerCode = "C" + id, taskType = type, startPoint = "S" + id, endPoint = "E" + id, facilityTaskId = "F" + id, facilityTaskState = state })).Successful);
             return Live(id);
         }
 
         private async Task<string> NewRequest(TaskRequestType type, string container = null, string station = null, ContainerType containerType = ContainerType.空棧板)
         {
-            var id = U("RQ");
+            var id = WcsFixture.Uid("RQ");
             Assert.True((await _wcs.Get<IrequesttasksService>().Add(new requesttasksAddModel { taskId = id, taskType = type, containerCode = container, station = station, containerType = containerType })).Successful);
             return id;
         }
@@ -83,7 +81,7 @@ namespace SysaTro.Module.WCS.Tests
         public async Task Maintenance_queries_edits_updates_and_deletes_into_history()
         {
             var task = await NewTask(FacilityTaskState.已下发);
-            var live = ((IResultModel<QueryResultModel<conveyortasksEntity>>)await Tasks.Query(new conveyortasksQueryModel { Size = 100000 })).Data.Rows;
+            var live = WcsFixture.Rows<conveyortasksEntity>(await Tasks.Query(new conveyortasksQueryModel { Size = 100000 }));
             Assert.Contains(live, t => t.taskId == task.taskId);
 
             var edit = (IResultModel<conveyortasksUpdateModel>)await Tasks.Edit(task.Id);
@@ -96,7 +94,7 @@ namespace SysaTro.Module.WCS.Tests
             Assert.Null(Live(task.taskId));
             Assert.Equal(new[] { (int)FacilityTaskState.已删除 }, LogStates(task.taskId));
             Assert.Equal(new[] { (int)FacilityTaskExcuteState.已删除 }, ExecuteStates(task.taskId));
-            var history = ((IResultModel<QueryResultModel<conveyortaskslogEntity>>)await Tasks.Query(new conveyortasksQueryModel { IsFinished = true, Size = 100000 })).Data.Rows;
+            var history = WcsFixture.Rows<conveyortaskslogEntity>(await Tasks.Query(new conveyortasksQueryModel { IsFinished = true, Size = 100000 }));
             Assert.Contains(history, t => t.taskId == task.taskId && t.define1 == "D1");
 
             Assert.False((await Tasks.Delete(task.Id)).Successful);
@@ -115,7 +113,7 @@ namespace SysaTro.Module.WCS.Tests
             Assert.Equal(1, RequestLogs(request));
             Assert.Equal(new[] { (int)FacilityTaskState.已删除 }, LogStates(linked.taskId));
 
-            var orphan = await NewTask(FacilityTaskState.已下发, refTaskId: U("NONE"));
+            var orphan = await NewTask(FacilityTaskState.已下发, refTaskId: WcsFixture.Uid("NONE"));
             Assert.True((await Tasks.Delete(orphan.Id)).Successful);
             Assert.Null(Live(orphan.taskId));
             Assert.Equal(new[] { (int)FacilityTaskExcuteState.已删除 }, ExecuteStates(orphan.taskId));
@@ -146,7 +144,7 @@ namespace SysaTro.Module.WCS.Tests
         [Fact]
         public async Task Wms_issues_cancels_and_completes_tasks()
         {
-            string a = U("WA"), b = U("WB"), request = await NewRequest(TaskRequestType.conveyors);
+            string a = WcsFixture.Uid("WA"), b = WcsFixture.Uid("WB"), request = await NewRequest(TaskRequestType.conveyors);
             Assert.True((await Tasks.responseConveyorTasks(new responseConveyorTasks { taskState = "1", taskId = a, containerCode = "C" + a, startPoint = "S1", endPoint = "E1" })).Successful);
             var issued = Live(a);
             Assert.Equal(TaskType.送箱库, issued.taskType);
@@ -172,7 +170,7 @@ namespace SysaTro.Module.WCS.Tests
         [Fact]
         public async Task Wms_task_refusals()
         {
-            string a = U("RA"), b = U("RB");
+            string a = WcsFixture.Uid("RA"), b = WcsFixture.Uid("RB");
             async Task<string> Send(string state, string id, string container = null) =>
                 (await Tasks.responseConveyorTasks(new responseConveyorTasks { taskState = state, taskId = id, containerCode = container })).Msg;
 
@@ -298,7 +296,7 @@ namespace SysaTro.Module.WCS.Tests
             Assert.Equal(1, Filed());
 
             var unknown = Report(task, true);
-            unknown.containerCode = U("NC");
+            unknown.containerCode = WcsFixture.Uid("NC");
             Assert.Contains("无法找到此托盘", (await Tasks.reportConveyorTasks(unknown)).Msg);
         }
 

@@ -136,7 +136,7 @@ namespace SysaTro.Module.WCS.Tests
             using var con = _wcs.Connection();
             string Seed(int days)
             {
-                var key = "DL" + Guid.NewGuid().ToString("N")[..8];
+                var key = WcsFixture.Uid("DL");
                 foreach (var (table, column) in Logs)
                 {
                     var id = table == "runlog" ? ("Id, ", "gen_random_uuid(), ") : ("", "");
@@ -156,14 +156,14 @@ namespace SysaTro.Module.WCS.Tests
         private async Task Maintain<TRow, TEdit, TId>(string column, Func<string, Task<IResultModel>> add, Func<Task<IResultModel>> query,
             Func<TId, Task<IResultModel>> edit, Func<TEdit, Task<IResultModel>> update, Func<TId, Task<IResultModel>> delete)
         {
-            var key = "LG" + Guid.NewGuid().ToString("N")[..8];
+            var key = WcsFixture.Uid("LG");
             var table = typeof(TRow).Name[..^"Entity".Length];
             var rowKey = typeof(TRow).GetProperty(column);
             var editKey = typeof(TEdit).GetProperty(column);
             using var con = _wcs.Connection();
 
             Assert.True((await add(key)).Successful);
-            var rows = ((IResultModel<QueryResultModel<TRow>>)await query()).Data.Rows;
+            var rows = WcsFixture.Rows<TRow>(await query());
             var id = (TId)typeof(TRow).GetProperty("Id").GetValue(Assert.Single(rows, r => (string)rowKey.GetValue(r) == key));
 
             var model = ((IResultModel<TEdit>)await edit(id)).Data;

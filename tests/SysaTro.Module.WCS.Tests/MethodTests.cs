@@ -30,7 +30,7 @@ namespace SysaTro.Module.WCS.Tests
             _methods = wcs.Get<ImethodexecuteService>();
         }
 
-        private static stationEntity Station() => new stationEntity { areaId = Area, stationNo = "MS" + Guid.NewGuid().ToString("N")[..8] };
+        private static stationEntity Station() => new stationEntity { areaId = Area, stationNo = WcsFixture.Uid("MS") };
 
         private methodexecuteEntity[] Rows(stationEntity station)
         {
@@ -49,7 +49,7 @@ namespace SysaTro.Module.WCS.Tests
         {
             var station = Station();
             Assert.True((await _methods.Add(new methodexecuteAddModel { areaId = Area, stationNo = station.stationNo, method = "M", methodHeart = true })).Successful);
-            var rows = ((IResultModel<QueryResultModel<methodexecuteEntity>>)await _methods.Query(new methodexecuteQueryModel { Size = int.MaxValue })).Data.Rows;
+            var rows = WcsFixture.Rows<methodexecuteEntity>(await _methods.Query(new methodexecuteQueryModel { Size = int.MaxValue }));
             var id = Assert.Single(rows, r => r.stationNo == station.stationNo).Id;
 
             var model = ((IResultModel<methodexecuteUpdateModel>)await _methods.Edit(id)).Data;

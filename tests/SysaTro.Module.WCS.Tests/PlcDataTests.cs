@@ -31,12 +31,10 @@ namespace SysaTro.Module.WCS.Tests
             _wcs = wcs;
         }
 
-        private static string Uid(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
-
         // An offset address <no>_F whose equipment has equipmentRows rows with the given status.
         private async Task<(string no, string eq)> Address(PLCDataType type, string length, int equipmentRows = 1, Status? status = (Status)1)
         {
-            var (no, eq) = (Uid("PS"), Uid("EQ"));
+            var (no, eq) = (WcsFixture.Uid("PS"), WcsFixture.Uid("EQ"));
             for (var i = 0; i < equipmentRows; i++)
             {
                 await _wcs.Get<IequipmentService>().Add(new equipmentAddModel { equipmentNo = eq, equipmentStatus = status });
@@ -56,9 +54,9 @@ namespace SysaTro.Module.WCS.Tests
         public async Task Plc_data_maintenance_deletes_for_good()
         {
             var data = _wcs.Get<IplcdataService>();
-            var no = Uid("PD");
+            var no = WcsFixture.Uid("PD");
             Assert.True((await data.Add(new plcdataAddModel { stationNo = no, readData = "r1" })).Successful);
-            var row = Assert.Single(((IResultModel<QueryResultModel<plcdataEntity>>)await data.Query(new plcdataQueryModel { Size = 100000 })).Data.Rows, r => r.stationNo == no);
+            var row = Assert.Single(WcsFixture.Rows<plcdataEntity>(await data.Query(new plcdataQueryModel { Size = 100000 })), r => r.stationNo == no);
             var edit = (IResultModel<plcdataUpdateModel>)await data.Edit(row.Id);
             edit.Data.readData = "r2";
             Assert.True((await data.Update(edit.Data)).Successful);
@@ -74,7 +72,7 @@ namespace SysaTro.Module.WCS.Tests
         public async Task InsertData_adds_a_row_for_a_new_station_and_updates_it_after()
         {
             var data = _wcs.Get<IplcdataService>();
-            var station = new stationEntity { stationNo = Uid("PD"), stationName = "S", stationEquipment = "EQ1" };
+            var station = new stationEntity { stationNo = WcsFixture.Uid("PD"), stationName = "S", stationEquipment = "EQ1" };
             Assert.True((await data.InsertData(new insertPlCData { stationEntity = station, result = (PackageType)1, message = "m1", readData = "d1" })).Successful);
             using var con = _wcs.Connection();
             var first = con.QuerySingle<plcdataEntity>("SELECT * FROM plcdata WHERE stationNo = @stationNo", new { station.stationNo });
@@ -90,9 +88,9 @@ namespace SysaTro.Module.WCS.Tests
         public async Task Plc_value_maintenance_deletes_for_good()
         {
             var values = _wcs.Get<IplcdatainsertService>();
-            var no = Uid("PV");
+            var no = WcsFixture.Uid("PV");
             Assert.True((await values.Add(new plcdatainsertAddModel { stationNo = no, value = "1" })).Successful);
-            var row = Assert.Single(((IResultModel<QueryResultModel<plcdatainsertEntity>>)await values.Query(new plcdatainsertQueryModel { Size = 100000 })).Data.Rows, r => r.stationNo == no);
+            var row = Assert.Single(WcsFixture.Rows<plcdatainsertEntity>(await values.Query(new plcdatainsertQueryModel { Size = 100000 })), r => r.stationNo == no);
             var edit = (IResultModel<plcdatainsertUpdateModel>)await values.Edit(row.Id);
             edit.Data.value = "2";
             Assert.True((await values.Update(edit.Data)).Successful);
@@ -122,7 +120,7 @@ namespace SysaTro.Module.WCS.Tests
         [Fact]
         public async Task PLCDataInsert_refuses_a_missing_or_doubled_address_or_equipment_disabled_equipment_and_unfitting_values()
         {
-            var missing = Uid("PS");
+            var missing = WcsFixture.Uid("PS");
             Assert.Contains("无此地址", await Insert(missing, "1"));
             var (doubled, eq) = await Address(PLCDataType.DInt, "4");
             await _wcs.Get<IstationdetailService>().Add(new stationdetailAddModel { stationNo = doubled, stationName = doubled + "_F", stationType = PLCDataType.DInt, equipmentNo = eq });

@@ -31,8 +31,6 @@ namespace SysaTro.Module.WCS.Tests
             _requests = wcs.Get<IrequesttasksService>();
         }
 
-        private static string U(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
-
         private T Scalar<T>(string sql, object args)
         {
             using var con = _wcs.Connection();
@@ -47,16 +45,16 @@ namespace SysaTro.Module.WCS.Tests
         [Fact]
         public async Task Maintenance_deletes_to_history_only_requests_without_a_task()
         {
-            var free = U("R");
-            var conveyed = U("R");
-            var stacked = U("R");
+            var free = WcsFixture.Uid("R");
+            var conveyed = WcsFixture.Uid("R");
+            var stacked = WcsFixture.Uid("R");
             foreach (var taskId in new[] { free, conveyed, stacked })
                 Assert.True((await _requests.Add(new requesttasksAddModel { taskId = taskId, station = "ST1" })).Successful);
-            Assert.True((await _wcs.Get<IconveyortasksService>().Add(new conveyortasksAddModel { taskId = U("C"), refTaskId = conveyed })).Successful);
-            Assert.True((await _wcs.Get<IstackertasksService>().Add(new stackertasksAddModel { taskId = U("S"), refTaskId = stacked })).Successful);
+            Assert.True((await _wcs.Get<IconveyortasksService>().Add(new conveyortasksAddModel { taskId = WcsFixture.Uid("C"), refTaskId = conveyed })).Successful);
+            Assert.True((await _wcs.Get<IstackertasksService>().Add(new stackertasksAddModel { taskId = WcsFixture.Uid("S"), refTaskId = stacked })).Successful);
             long Id(string taskId) => Scalar<long>("SELECT Id FROM requesttasks WHERE taskId = @taskId", new { taskId });
 
-            var live = ((IResultModel<QueryResultModel<requesttasksEntity>>)await _requests.Query(new requesttasksQueryModel { Size = 1000 })).Data.Rows;
+            var live = WcsFixture.Rows<requesttasksEntity>(await _requests.Query(new requesttasksQueryModel { Size = 1000 }));
             Assert.Contains(live, r => r.taskId == free);
             var id = Id(free);
             var edit = ((IResultModel<requesttasksUpdateModel>)await _requests.Edit(id)).Data;
@@ -69,7 +67,7 @@ namespace SysaTro.Module.WCS.Tests
             Assert.True((await _requests.Delete(id)).Successful);
             Assert.False((await _requests.Delete(id)).Successful);
             Assert.False((await _requests.Edit(id)).Successful);
-            var history = ((IResultModel<QueryResultModel<requesttaskslogEntity>>)await _requests.Query(new requesttasksQueryModel { IsFinished = true, Size = 1000 })).Data.Rows;
+            var history = WcsFixture.Rows<requesttaskslogEntity>(await _requests.Query(new requesttasksQueryModel { IsFinished = true, Size = 1000 }));
             Assert.Equal("ST2", Assert.Single(history, r => r.taskId == free).station);
             Assert.Equal(0, Scalar<int>("SELECT count(*) FROM requesttaskslog WHERE taskId IN (@conveyed, @stacked)", new { conveyed, stacked }));
             Assert.Equal(2, Scalar<int>("SELECT count(*) FROM requesttasks WHERE taskId IN (@conveyed, @stacked)", new { conveyed, stacked }));
@@ -84,7 +82,7 @@ namespace SysaTro.Module.WCS.Tests
                 (TaskRequestType.autoDev, "/wms/autoDevTaskRequest", "3"), (TaskRequestType.rgvtask, "/wms/stackerExecuteRequest", "4")
             })
             {
-                var key = U("K");
+                var key = WcsFixture.Uid("K");
                 var result = await _requests.requestTask(Model(type, key));
                 Assert.True(result.Successful, result.Msg);
                 Assert.Single(_wcs.WmsRequests(path), l => l.Contains(key));
@@ -95,7 +93,7 @@ namespace SysaTro.Module.WCS.Tests
                 Assert.Equal(type == TaskRequestType.rgvtask ? new string[0] : new[] { $"{messageNo}/0/{(int)type}" }, rows);
             }
 
-            var stut = U("K");
+            var stut = WcsFixture.Uid("K");
             Assert.True((await _requests.requestTask(Model(TaskRequestType.stut, stut))).Successful);
             Assert.DoesNotContain(stut, _wcs.WmsLog.ToString());
             Assert.Equal(0, Rows(stut));
@@ -104,7 +102,7 @@ namespace SysaTro.Module.WCS.Tests
         [Fact]
         public async Task Duplicate_requests_are_skipped_by_agreement()
         {
-            var key = U("K");
+            var key = WcsFixture.Uid("K");
             async Task<int> Request(TaskRequestType type, ContainerCheck agreement, string station)
             {
                 var model = Model(type, key);
@@ -138,7 +136,7 @@ namespace SysaTro.Module.WCS.Tests
                 .Replace("conveyorTaskRequest\", \"AreaId\": 0", "conveyorTaskRequest\", \"AreaId\": 7");
             using var services = _wcs.ServicesWith(config);
             var requests = services.GetRequiredService<IrequesttasksService>();
-            var key = U("K");
+            var key = WcsFixture.Uid("K");
             Assert.True((await requests.requestTask(Model(TaskRequestType.conveyors, key, 7))).Successful);
             Assert.Equal("未配置输送线任务申请接口地址!", (await requests.requestTask(Model(TaskRequestType.conveyors, key, 8))).Msg);
             Assert.Equal("未配置堆垛机入库申请接口地址!", (await requests.requestTask(Model(TaskRequestType.stackerin, key))).Msg);
@@ -153,7 +151,7 @@ namespace SysaTro.Module.WCS.Tests
         public async Task Without_a_wms_answer_the_request_fails_and_is_not_kept()
         {
             using var services = _wcs.ServicesWith(_wcs.ShippedConfig().Replace($":{_wcs.WmsPort}/", $":{WcsFixture.FreePort()}/"));
-            var key = U("K");
+            var key = WcsFixture.Uid("K");
             Assert.False((await services.GetRequiredService<IrequesttasksService>().requestTask(Model(TaskRequestType.conveyors, key))).Successful);
             Assert.Equal(0, Rows(key));
             Assert.Equal(1, Scalar<int>("SELECT count(*) FROM apimessage WHERE resultCode = 0 AND messageRequset LIKE @p", new { p = $"%{key}%" }));

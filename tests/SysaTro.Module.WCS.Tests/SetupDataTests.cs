@@ -39,10 +39,6 @@ namespace SysaTro.Module.WCS.Tests
             _wcs = wcs;
         }
 
-        private static string Uid(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
-
-        private static IList<T> Rows<T>(IResultModel result) => ((IResultModel<QueryResultModel<T>>)result).Data.Rows;
-
         private string[] Details(string where, object args)
         {
             using var con = _wcs.Connection();
@@ -58,7 +54,7 @@ namespace SysaTro.Module.WCS.Tests
             Assert.True((await areas.Add(new areaAddModel { areaCode = "AREA-M", areaName = "Area M" })).Successful);
             Assert.False((await areas.Add(new areaAddModel { areaCode = "AREA-M", areaName = "Again" })).Successful);
 
-            var rows = ((IResultModel<QueryResultModel<areaEntity>>)await areas.Query(new areaQueryModel())).Data.Rows;
+            var rows = WcsFixture.Rows<areaEntity>(await areas.Query(new areaQueryModel()));
             var area = Assert.Single(rows, a => a.areaCode == "AREA-M");
             var edit = (IResultModel<areaUpdateModel>)await areas.Edit((int)area.Id);
             Assert.Equal("Area M", edit.Data.areaName);
@@ -79,9 +75,9 @@ namespace SysaTro.Module.WCS.Tests
         public async Task Station_maintenance_deletes_softly_and_gets_by_number()
         {
             var stations = _wcs.Get<IstationService>();
-            var no = Uid("ST");
+            var no = WcsFixture.Uid("ST");
             Assert.True((await stations.Add(new stationAddModel { stationNo = no, stationName = "S1", stationType = FacilityType.输送线 })).Successful);
-            var station = Assert.Single(Rows<stationEntity>(await stations.Query(new stationQueryModel { stationNo = no })));
+            var station = Assert.Single(WcsFixture.Rows<stationEntity>(await stations.Query(new stationQueryModel { stationNo = no })));
             var edit = (IResultModel<stationUpdateModel>)await stations.Edit(station.Id);
             Assert.Equal("S1", edit.Data.stationName);
 
@@ -102,9 +98,9 @@ namespace SysaTro.Module.WCS.Tests
         public async Task Plc_flag_type_maintenance_deletes_for_good()
         {
             var types = _wcs.Get<IstationplctypeService>();
-            var flag = Uid("F");
+            var flag = WcsFixture.Uid("F");
             Assert.True((await types.Add(new stationplctypeAddModel { flagName = flag, stationDesc = "d1" })).Successful);
-            var type = Assert.Single(Rows<stationplctypeEntity>(await types.Query(new stationplctypeQueryModel { Size = 100000 })), t => t.flagName == flag);
+            var type = Assert.Single(WcsFixture.Rows<stationplctypeEntity>(await types.Query(new stationplctypeQueryModel { Size = 100000 })), t => t.flagName == flag);
             var edit = (IResultModel<stationplctypeUpdateModel>)await types.Edit(type.Id);
             edit.Data.stationDesc = "d2";
             Assert.True((await types.Update(edit.Data)).Successful);
@@ -120,9 +116,9 @@ namespace SysaTro.Module.WCS.Tests
         public async Task Offset_address_maintenance_deletes_softly()
         {
             var details = _wcs.Get<IstationdetailService>();
-            var no = Uid("SD");
+            var no = WcsFixture.Uid("SD");
             Assert.True((await details.Add(new stationdetailAddModel { stationNo = no, flagName = "F", stationName = no + "_F", stationAddress = "DB1.0", stationType = PLCDataType.Bool })).Successful);
-            var detail = Assert.Single(Rows<stationdetailEntity>(await details.Query(new stationdetailQueryModel { Size = 100000 })), d => d.stationNo == no);
+            var detail = Assert.Single(WcsFixture.Rows<stationdetailEntity>(await details.Query(new stationdetailQueryModel { Size = 100000 })), d => d.stationNo == no);
             var edit = (IResultModel<stationdetailUpdateModel>)await details.Edit(detail.Id);
             edit.Data.stationAddress = "DB1.2";
             Assert.True((await details.Update(edit.Data)).Successful);
@@ -138,7 +134,7 @@ namespace SysaTro.Module.WCS.Tests
         public async Task AddStationAddress_generates_the_rows_and_registers_the_flag_once()
         {
             var details = _wcs.Get<IstationdetailService>();
-            var (p, flag) = (Uid("P"), Uid("F"));
+            var (p, flag) = (WcsFixture.Uid("P"), WcsFixture.Uid("F"));
             Assert.True((await details.AddStationAddress(new stationdetailAddressAddModel { stationPrefix = p, stationNo = 8, stationQty = 3, flagName = flag, stationDesc = "speed", stationAddress = "DB5", addressStart = 2, addressGain = 4, addressType = PLCDataType.Real, equipmentNo = "EQ1" })).Successful);
             Assert.True((await details.AddStationAddress(new stationdetailAddressAddModel { stationPrefix = p, stationNo = 20, stationQty = 1, flagName = flag, stationDesc = "other", stationAddress = "DB6", addressType = PLCDataType.String, addressLength = "16" })).Successful);
 
@@ -157,7 +153,7 @@ namespace SysaTro.Module.WCS.Tests
         public async Task AddStationAddress_refuses_no_quantity_a_bad_length_or_type_and_existing_names()
         {
             var details = _wcs.Get<IstationdetailService>();
-            var p = Uid("P");
+            var p = WcsFixture.Uid("P");
             stationdetailAddressAddModel Model(int no, int qty, PLCDataType? type, string length = null) =>
                 new() { stationPrefix = p, stationNo = no, stationQty = qty, flagName = "F", stationDesc = "d", stationAddress = "DB1", addressType = type, addressLength = length };
             Assert.True((await details.AddStationAddress(Model(1, 2, PLCDataType.Bool))).Successful);
@@ -174,7 +170,7 @@ namespace SysaTro.Module.WCS.Tests
         public async Task CopyStationAddress_copies_every_flag_and_refuses_an_unknown_station_or_existing_names()
         {
             var details = _wcs.Get<IstationdetailService>();
-            var (p, to) = (Uid("C"), Uid("N"));
+            var (p, to) = (WcsFixture.Uid("C"), WcsFixture.Uid("N"));
             foreach (var (flag, type) in new[] { ("Run", PLCDataType.Bool), ("Code", PLCDataType.CharArrays) })
             {
                 Assert.True((await details.AddStationAddress(new stationdetailAddressAddModel { stationPrefix = p, stationNo = 1, stationQty = 1, flagName = flag, stationDesc = flag + " desc", stationAddress = "DB9", addressStart = 8, addressType = type, addressLength = "12", equipmentNo = "EQ1" })).Successful);
@@ -189,7 +185,7 @@ namespace SysaTro.Module.WCS.Tests
             Assert.Equal(copied, Details("stationNo = @to", new { to }));
 
             Assert.False((await details.CopyStationAddress(copy)).Successful);
-            Assert.False((await details.CopyStationAddress(new stationdetailAddressCopyModel { stationNo = Uid("X"), StationNoNew = Uid("N") })).Successful);
+            Assert.False((await details.CopyStationAddress(new stationdetailAddressCopyModel { stationNo = WcsFixture.Uid("X"), StationNoNew = WcsFixture.Uid("N") })).Successful);
             Assert.Equal(copied, Details("stationNo = @to", new { to }));
         }
 
@@ -199,9 +195,9 @@ namespace SysaTro.Module.WCS.Tests
             var equipment = _wcs.Get<IequipmentService>();
             var stations = _wcs.Get<IstationService>();
             var details = _wcs.Get<IstationdetailService>();
-            var no = Uid("EQ");
+            var no = WcsFixture.Uid("EQ");
             Assert.True((await equipment.Add(new equipmentAddModel { equipmentNo = no, equipmentDesc = "E1" })).Successful);
-            var eq = Assert.Single(Rows<equipmentEntity>(await equipment.Query(new equipmentQueryModel { equipmentNo = no })));
+            var eq = Assert.Single(WcsFixture.Rows<equipmentEntity>(await equipment.Query(new equipmentQueryModel { equipmentNo = no })));
             var edit = (IResultModel<equipmentUpdateModel>)await equipment.Edit(eq.Id);
             edit.Data.equipmentDesc = "E2";
             Assert.True((await equipment.Update(edit.Data)).Successful);
@@ -210,7 +206,7 @@ namespace SysaTro.Module.WCS.Tests
 
             await stations.Add(new stationAddModel { stationNo = no, stationEquipment = no });
             Assert.False((await equipment.Delete(eq.Id)).Successful);
-            await stations.Delete(Assert.Single(Rows<stationEntity>(await stations.Query(new stationQueryModel { stationNo = no }))).Id);
+            await stations.Delete(Assert.Single(WcsFixture.Rows<stationEntity>(await stations.Query(new stationQueryModel { stationNo = no }))).Id);
             await details.Add(new stationdetailAddModel { stationNo = no, stationName = no + "_F", equipmentNo = no });
             Assert.False((await equipment.Delete(eq.Id)).Successful);
             using var con = _wcs.Connection();
@@ -226,7 +222,7 @@ namespace SysaTro.Module.WCS.Tests
         public async Task UpdateConnectStatusStatus_stores_the_state_of_known_equipment()
         {
             var equipment = _wcs.Get<IequipmentService>();
-            var no = Uid("EQ");
+            var no = WcsFixture.Uid("EQ");
             await equipment.Add(new equipmentAddModel { equipmentNo = no });
             var id = ((IResultModel<equipmentEntity>)await equipment.Get(no)).Data.Id;
             Assert.True((await equipment.UpdateConnectStatusStatus(new connectStatusUpdateModel { Id = id, equipmentConnectType = (equipmentConnectType)1, connectMsg = "online" })).Successful);

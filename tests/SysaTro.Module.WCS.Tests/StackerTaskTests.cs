@@ -29,8 +29,6 @@ namespace SysaTro.Module.WCS.Tests
             _tasks = wcs.Get<IstackertasksService>();
         }
 
-        private static string U(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
-
         private T Scalar<T>(string sql, object args)
         {
             using var con = _wcs.Connection();
@@ -41,7 +39,7 @@ namespace SysaTro.Module.WCS.Tests
 
         private async Task<string> Request()
         {
-            var taskId = U("R");
+            var taskId = WcsFixture.Uid("R");
             Assert.True((await _wcs.Get<IrequesttasksService>().Add(new requesttasksAddModel { taskId = taskId })).Successful);
             return taskId;
         }
@@ -68,10 +66,10 @@ namespace SysaTro.Module.WCS.Tests
         public async Task Maintenance_marks_once_and_deletes_the_task_and_its_request_to_history()
         {
             var reqId = await Request();
-            var taskId = U("S");
+            var taskId = WcsFixture.Uid("S");
             Assert.True((await _tasks.Add(new stackertasksAddModel { taskId = taskId, refTaskId = reqId, posCode = "1-2-3", targetPos = "4-5-6" })).Successful);
             var id = Id(taskId);
-            var live = ((IResultModel<QueryResultModel<stackertasksEntity>>)await _tasks.Query(new stackertasksQueryModel { Size = 1000 })).Data.Rows;
+            var live = WcsFixture.Rows<stackertasksEntity>(await _tasks.Query(new stackertasksQueryModel { Size = 1000 }));
             Assert.Contains(live, t => t.taskId == taskId);
 
             var edit = ((IResultModel<stackertasksUpdateModel>)await _tasks.Edit(id)).Data;
@@ -86,7 +84,7 @@ namespace SysaTro.Module.WCS.Tests
             Assert.True((await _tasks.Delete(id)).Successful);
             Assert.False((await _tasks.Edit(id)).Successful);
             Assert.False((await _tasks.Delete(id)).Successful);
-            var history = ((IResultModel<QueryResultModel<stackertaskslogEntity>>)await _tasks.Query(new stackertasksQueryModel { IsFinished = true, Size = 1000 })).Data.Rows;
+            var history = WcsFixture.Rows<stackertaskslogEntity>(await _tasks.Query(new stackertasksQueryModel { IsFinished = true, Size = 1000 }));
             Assert.Equal(FacilityTaskState.取消, Assert.Single(history, t => t.taskId == taskId).facilityTaskState);
             Assert.Equal(new[] { (int)FacilityTaskExcuteState.人工取消任务 }, Executions(taskId));
             Assert.Equal("1-2-3/123/456", Scalar<string>(
@@ -99,12 +97,12 @@ namespace SysaTro.Module.WCS.Tests
         public async Task Wms_issues_tasks_and_cancels_or_completes_only_those_marked_as_exception()
         {
             var reqId = await Request();
-            var cancelled = U("S");
-            var completed = U("S");
+            var cancelled = WcsFixture.Uid("S");
+            var completed = WcsFixture.Uid("S");
             Assert.True((await Issue(cancelled, reqId)).Successful);
             Assert.Equal("1/CH1/1", Scalar<string>("SELECT facilityTaskState||'/'||whsChannel||'/'||areaId FROM stackertasks WHERE taskId = @cancelled", new { cancelled }));
             Assert.False((await Issue(cancelled)).Successful);
-            Assert.False((await _tasks.responseStackerTasks(new responseStackerTasks { taskState = "1", taskId = U("S"), containerCode = "C" + cancelled })).Successful);
+            Assert.False((await _tasks.responseStackerTasks(new responseStackerTasks { taskState = "1", taskId = WcsFixture.Uid("S"), containerCode = "C" + cancelled })).Successful);
             Assert.True((await Issue(completed)).Successful);
             Assert.False((await _tasks.responseStackerTasks(new responseStackerTasks { taskState = "9", taskId = completed })).Successful);
 
@@ -128,7 +126,7 @@ namespace SysaTro.Module.WCS.Tests
         [Fact]
         public async Task Send_queues_a_waiting_task_once_and_records_its_execution()
         {
-            var taskId = U("S");
+            var taskId = WcsFixture.Uid("S");
             await Issue(taskId);
             var id = Id(taskId);
             using (var uow = _wcs.Get<WCSDbContext>().NewUnitOfWork())
@@ -136,13 +134,13 @@ namespace SysaTro.Module.WCS.Tests
             Assert.Equal((int)FacilityTaskState.待创建, Scalar<int>("SELECT facilityTaskState FROM stackertasks WHERE Id = @id", new { id }));
             Assert.Empty(Executions(taskId));
 
-            var srmTaskId = U("F");
+            var srmTaskId = WcsFixture.Uid("F");
             Assert.True((await _tasks.stackerTasksSend(new taskSendPLC { id = id, taskId = srmTaskId, SrmNo = "SRM1", Remark = "r" }, null, "7-8-9")).Successful);
             Assert.Equal($"2/SRM1/{srmTaskId}/r/7-8-9", Scalar<string>(
                 "SELECT facilityTaskState||'/'||facilityEquipment||'/'||facilityTaskId||'/'||facilitytaskRemark||'/'||posCode FROM stackertasks WHERE Id = @id", new { id }));
             Assert.Equal("7-8-9/789/456", Scalar<string>(
                 "SELECT currentStation||'/'||sourceRow||sourceColumn||sourceLayer||'/'||targetRow||targetColumn||targetLayer FROM executetasks WHERE taskId = @taskId", new { taskId }));
-            Assert.False((await Send(taskId, U("F"))).Successful);
+            Assert.False((await Send(taskId, WcsFixture.Uid("F"))).Successful);
             Assert.False((await _tasks.stackerTasksSend(new taskSendPLC { id = -1 })).Successful);
             Assert.Single(Executions(taskId));
         }
@@ -150,14 +148,14 @@ namespace SysaTro.Module.WCS.Tests
         [Fact]
         public async Task Priority_is_adjusted_only_while_waiting_and_only_a_sent_task_is_resent()
         {
-            var taskId = U("S");
+            var taskId = WcsFixture.Uid("S");
             await Issue(taskId);
             var model = new stackertasksUpdateModel { Id = Id(taskId) };
             Assert.False((await _tasks.TaskResend(model)).Successful);
             Assert.True((await _tasks.AdjustPriority(model)).Successful);
             Assert.Equal(1000, Scalar<int>("SELECT priorityLevel FROM stackertasks WHERE Id = @Id", model));
 
-            Assert.True((await Send(taskId, U("F"))).Successful);
+            Assert.True((await Send(taskId, WcsFixture.Uid("F"))).Successful);
             Assert.True((await _tasks.Exception(model)).Successful);
             Assert.False((await _tasks.AdjustPriority(model)).Successful);
             Assert.True((await _tasks.TaskResend(model)).Successful);
@@ -175,8 +173,8 @@ namespace SysaTro.Module.WCS.Tests
         public async Task Report_moves_a_queued_task_and_its_request_to_history_and_reports_to_the_wms()
         {
             var reqId = await Request();
-            var taskId = U("S");
-            var srmTaskId = U("F");
+            var taskId = WcsFixture.Uid("S");
+            var srmTaskId = WcsFixture.Uid("F");
             await Issue(taskId, reqId, TaskType.空托盘入库任务);
             await Send(taskId, srmTaskId);
 
@@ -196,8 +194,8 @@ namespace SysaTro.Module.WCS.Tests
         [Fact]
         public async Task Report_fails_for_other_tasks_and_without_the_interface_or_the_wms_and_keeps_the_task()
         {
-            var taskId = U("S");
-            var srmTaskId = U("F");
+            var taskId = WcsFixture.Uid("S");
+            var srmTaskId = WcsFixture.Uid("F");
             await Issue(taskId);
             var report = new reportStackerTaskServer { areaId = 1, taskId = srmTaskId, Channel = "CH1" };
             Assert.False((await _tasks.reportStackerTasks(report)).Successful);

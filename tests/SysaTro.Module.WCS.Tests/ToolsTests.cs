@@ -22,7 +22,7 @@ namespace SysaTro.Module.WCS.Tests
             _tools = wcs.Get<ItoolsService>();
         }
 
-        private static string Key() => "TL" + Guid.NewGuid().ToString("N")[..8];
+        private static string Key() => WcsFixture.Uid("TL");
 
         private static InterfaceConfiguration Api(int port, string key) =>
             new InterfaceConfiguration { InterfaceName = "工具测试", Url = $"http://127.0.0.1:{port}/wms/tools/{key}" };

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -71,6 +72,16 @@ namespace SysaTro.Module.WCS.Tests
         {
             lock (WmsLog) return WmsLog.ToString().Split('\n').Where(l => l.StartsWith("POST " + path + " ")).ToArray();
         }
+
+        /// <summary>
+        /// A code no other test uses: the prefix and eight random hex digits.
+        /// </summary>
+        public static string Uid(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
+
+        /// <summary>
+        /// The rows of a Query result.
+        /// </summary>
+        public static IList<T> Rows<T>(IResultModel result) => ((IResultModel<QueryResultModel<T>>)result).Data.Rows;
 
         public static int FreePort()
         {
