@@ -171,6 +171,7 @@ namespace SysaTro.Lib.Data.Core
     {
         private static readonly string Table = typeof(TEntity).Name.EndsWith("Entity") ? typeof(TEntity).Name[..^6] : typeof(TEntity).Name;
         private static readonly PropertyInfo IdProperty = typeof(TEntity).GetProperty("Id");
+        private static readonly PropertyInfo CreatedTimeProperty = typeof(TEntity).GetProperty("CreatedTime");
         private static readonly string[] Columns = typeof(TEntity).GetProperties().Where(p => p.CanWrite && p.Name != "Id").Select(p => p.Name).ToArray();
 
         protected readonly DbContext DbContext;
@@ -253,8 +254,7 @@ namespace SysaTro.Lib.Data.Core
         {
             var rows = (await LoadAsync()).Where(where).ToList();
             model.TotalCount = rows.Count;
-            var created = typeof(TEntity).GetProperty("CreatedTime");
-            return rows.OrderByDescending(r => created.GetValue(r)).Skip((Math.Max(model.Page, 1) - 1) * model.Size).Take(model.Size).ToList();
+            return rows.OrderByDescending(r => CreatedTimeProperty.GetValue(r)).Skip((Math.Max(model.Page, 1) - 1) * model.Size).Take(model.Size).ToList();
         }
 
         private class EntityQuery : IEntityQuery<TEntity>
