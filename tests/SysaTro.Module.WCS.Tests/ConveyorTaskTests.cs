@@ -29,10 +29,10 @@ namespace SysaTro.Module.WCS.Tests
             _wcs = wcs;
         }
 
-        private async Task<conveyortasksEntity> NewTask(FacilityTaskState state, TaskType type = TaskType.来料请求, string refTaskId = null)
+        private async Task<conveyortasksEntity> NewTask(FacilityTaskState state, string refTaskId = null)
         {
             var id = WcsFixture.Uid("CT");
-            Assert.True((await Tasks.Add(new conveyortasksAddModel { taskId = id, refTaskId = refTaskId, containerCode = "C" + id, taskType = type, startPoint = "S" + id, endPoint = "E" + id, facilityTaskId = "F" + id, facilityTaskState = state })).Successful);
+            Assert.True((await Tasks.Add(new conveyortasksAddModel { taskId = id, refTaskId = refTaskId, containerCode = "C" + id, taskType = TaskType.来料请求, startPoint = "S" + id, endPoint = "E" + id, facilityTaskId = "F" + id, facilityTaskState = state })).Successful);
             return Live(id);
         }
 
@@ -41,6 +41,17 @@ namespace SysaTro.Module.WCS.Tests
             var id = WcsFixture.Uid("RQ");
             Assert.True((await _wcs.Get<IrequesttasksService>().Add(new requesttasksAddModel { taskId = id, taskType = type, containerCode = container, station = station, containerType = containerType })).Successful);
             return id;
+        }
+
+        /// <summary>
+        /// A task the WMS issues (taskState 1), handed to the PLC.
+        /// </summary>
+        private async Task<conveyortasksEntity> IssuedAndSent(string refTaskId)
+        {
+            var id = WcsFixture.Uid("WT");
+            Assert.True((await Tasks.responseConveyorTasks(new responseConveyorTasks { taskState = "1", taskId = id, refTaskId = refTaskId, containerCode = "C" + id, startPoint = "S" + id, endPoint = "E" + id })).Successful);
+            Assert.True((await Tasks.conveyorTasksSend(new taskSendPLC { id = Live(id).Id, taskId = "P" + id })).Successful);
+            return Live(id);
         }
 
         private conveyortasksEntity Live(string taskId)
@@ -233,13 +244,16 @@ namespace SysaTro.Module.WCS.Tests
         }
 
         [Fact]
-        public async Task Report_moves_the_task_to_history_and_reports_it_to_the_wms()
+        public async Task Report_moves_the_wms_task_to_history_and_reports_it_to_the_wms()
         {
-            var task = await NewTask(FacilityTaskState.已下发plc);
+            var request = await NewRequest(TaskRequestType.conveyors);
+            var task = await IssuedAndSent(request);
             Assert.True((await Tasks.reportConveyorTasks(Report(task))).Successful);
             Assert.Null(Live(task.taskId));
+            Assert.Equal(0, Requests(request));
+            Assert.Equal(1, RequestLogs(request));
             Assert.Equal(new[] { (int)FacilityTaskState.已完成plc }, LogStates(task.taskId));
-            Assert.Equal(new[] { (int)FacilityTaskExcuteState.已完成plc }, ExecuteStates(task.taskId));
+            Assert.Equal(new[] { (int)FacilityTaskExcuteState.已下发plc, (int)FacilityTaskExcuteState.已完成plc }, ExecuteStates(task.taskId));
             Assert.Equal(1, Wms("/wms/conveyorTaskReport", $"\"refTaskId\":\"{task.taskId}\""));
             Assert.Equal(0, Wms("/wms/stackerInRequest", task.taskId));
         }
@@ -248,7 +262,7 @@ namespace SysaTro.Module.WCS.Tests
         public async Task Report_with_isRequestWH_files_a_stacker_inbound_request_and_retires_the_linked_request()
         {
             var linked = await NewRequest(TaskRequestType.conveyors, containerType: (ContainerType)5);
-            var task = await NewTask(FacilityTaskState.已下发plc, refTaskId: linked);
+            var task = await IssuedAndSent(linked);
             Assert.True((await Tasks.reportConveyorTasks(Report(task, true, 7))).Successful);
             Assert.Null(Live(task.taskId));
             Assert.Equal(0, Requests(linked));
@@ -263,17 +277,13 @@ namespace SysaTro.Module.WCS.Tests
         }
 
         [Fact]
-        public async Task Report_only_takes_arrival_tasks_sent_to_the_plc()
+        public async Task Report_only_takes_tasks_sent_to_the_plc_at_their_end_station()
         {
-            var delivery = await NewTask(FacilityTaskState.已下发plc, TaskType.送箱库);
             var unsent = await NewTask(FacilityTaskState.已下发);
-            foreach (var task in new[] { delivery, unsent })
-            {
-                Assert.True((await Tasks.reportConveyorTasks(Report(task))).Successful);
-                Assert.Equal(task.facilityTaskState, Live(task.taskId).facilityTaskState);
-                Assert.Empty(LogStates(task.taskId));
-                Assert.Equal(0, Wms("/wms/conveyorTaskReport", task.taskId));
-            }
+            Assert.True((await Tasks.reportConveyorTasks(Report(unsent))).Successful);
+            Assert.Equal(FacilityTaskState.已下发, Live(unsent.taskId).facilityTaskState);
+            Assert.Empty(LogStates(unsent.taskId));
+            Assert.Equal(0, Wms("/wms/conveyorTaskReport", unsent.taskId));
             var other = await NewTask(FacilityTaskState.已下发plc);
             var wrongStation = Report(other);
             wrongStation.station = "X";

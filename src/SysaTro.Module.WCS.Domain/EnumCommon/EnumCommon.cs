@@ -13,7 +13,7 @@ namespace SysaTro.Module.WCS.Domain.EnumCommon
     public enum TaskType
     {
         来料请求 = 1,
-        送箱库 = 2,
+        送箱库 = 来料请求,
         空托盘入库任务 = 3
     }
 
