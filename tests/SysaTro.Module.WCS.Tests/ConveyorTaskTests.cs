@@ -155,7 +155,7 @@ namespace SysaTro.Module.WCS.Tests
         [Fact]
         public async Task Wms_issues_cancels_and_completes_tasks()
         {
-            string a = WcsFixture.Uid("WA"), b = WcsFixture.Uid("WB"), request = await NewRequest(TaskRequestType.conveyors);
+            string a = WcsFixture.Uid("WA"), request = await NewRequest(TaskRequestType.conveyors);
             Assert.True((await Tasks.responseConveyorTasks(new responseConveyorTasks { taskState = "1", taskId = a, containerCode = "C" + a, startPoint = "S1", endPoint = "E1" })).Successful);
             var issued = Live(a);
             Assert.Equal(TaskType.送箱库, issued.taskType);
@@ -166,9 +166,8 @@ namespace SysaTro.Module.WCS.Tests
             Assert.Equal(new[] { (int)FacilityTaskState.已取消 }, LogStates(a));
             Assert.Equal(new[] { (int)FacilityTaskExcuteState.已取消 }, ExecuteStates(a));
 
-            Assert.True((await Tasks.responseConveyorTasks(new responseConveyorTasks { taskState = "1", taskId = b, refTaskId = request, containerCode = "C" + b, startPoint = "S1", endPoint = "E1" })).Successful);
-            var started = Live(b);
-            Assert.True((await Tasks.conveyorTasksSend(new taskSendPLC { id = started.Id, taskId = "P" + b })).Successful);
+            var started = await IssuedAndSent(request);
+            var b = started.taskId;
             Assert.True((await Tasks.Exception(new conveyortasksUpdateModel { Id = started.Id })).Successful);
             Assert.True((await Tasks.responseConveyorTasks(new responseConveyorTasks { taskState = "3", taskId = b })).Successful);
             Assert.Null(Live(b));
