@@ -806,6 +806,7 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                 {
                     uow.Rollback();
                 }
+                if (!hasTran) uow.Dispose();
             }
         }
 

@@ -633,6 +633,7 @@ namespace SysaTro.Module.WCS.Application.stackertasksService
                 {
                     uow.Rollback();
                 }
+                if (!hasTran) uow.Dispose();
             }
 
         }
