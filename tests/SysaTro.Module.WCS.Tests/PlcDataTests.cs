@@ -115,6 +115,9 @@ namespace SysaTro.Module.WCS.Tests
             var r = rows[0];
             Assert.Equal(($"{no}_F", "F", "DB1.4", PLCDataType.DInt, "4", eq), (r.stationName, r.flagName, r.stationAddress, r.stationType, r.stationLength, r.equipmentNo));
             Assert.Equal((PlcDataInsertStatus.未处理, PlcDataInsertResult.数据补充成功), (r.Status, r.Result));
+            var flag = (await Address(PLCDataType.Bool, "1")).no;
+            Assert.Null(await Insert(flag, ""));
+            Assert.Equal("False", con.ExecuteScalar<string>("SELECT value FROM plcdatainsert WHERE stationNo = @flag", new { flag }));
         }
 
         [Fact]

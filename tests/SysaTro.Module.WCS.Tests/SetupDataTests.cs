@@ -145,6 +145,12 @@ namespace SysaTro.Module.WCS.Tests
                 $"{p}8|{p}8_{flag}|{p}8(speed)|DB5.2|{PLCDataType.Real}|4|EQ1",
                 $"{p}9|{p}9_{flag}|{p}9(speed)|DB5.6|{PLCDataType.Real}|4|EQ1",
             }, Details("stationNo LIKE @p", new { p = p + "%" }));
+            var q = WcsFixture.Uid("L");
+            foreach (var type in new[] { PLCDataType.Int, PLCDataType.DWord })
+            {
+                Assert.True((await details.AddStationAddress(new stationdetailAddressAddModel { stationPrefix = q + type, stationNo = 1, stationQty = 1, flagName = flag, stationDesc = "len", stationAddress = "DB7", addressType = type })).Successful);
+            }
+            Assert.Equal(new[] { $"{PLCDataType.Int}|2", $"{PLCDataType.DWord}|4" }, Details("stationNo LIKE @q", new { q = q + "%" }).Select(d => string.Join("|", d.Split('|')[4..6])));
             using var con = _wcs.Connection();
             Assert.Equal("speed", con.ExecuteScalar<string>("SELECT string_agg(stationDesc, ',') FROM stationplctype WHERE flagName = @flag", new { flag }));
         }
@@ -170,16 +176,19 @@ namespace SysaTro.Module.WCS.Tests
         public async Task CopyStationAddress_copies_every_flag_and_refuses_an_unknown_station_or_existing_names()
         {
             var details = _wcs.Get<IstationdetailService>();
-            var (p, to) = (WcsFixture.Uid("C"), WcsFixture.Uid("N"));
+            var (p, to) = (WcsFixture.Uid("C_"), WcsFixture.Uid("N"));
             foreach (var (flag, type) in new[] { ("Run", PLCDataType.Bool), ("Code", PLCDataType.CharArrays) })
             {
                 Assert.True((await details.AddStationAddress(new stationdetailAddressAddModel { stationPrefix = p, stationNo = 1, stationQty = 1, flagName = flag, stationDesc = flag + " desc", stationAddress = "DB9", addressStart = 8, addressType = type, addressLength = "12", equipmentNo = "EQ1" })).Successful);
             }
+            // a row of plain Add: a name without underscore and no description
+            Assert.True((await details.Add(new stationdetailAddModel { stationNo = p + "1", flagName = "Old_Flag", stationName = "plain", stationAddress = "DB9.9", stationType = PLCDataType.Bool, stationLength = "1" })).Successful);
             var copy = new stationdetailAddressCopyModel { stationNo = p + "1", StationNoNew = to, equipmentNo = "EQ2" };
             Assert.True((await details.CopyStationAddress(copy)).Successful);
             var copied = new[]
             {
                 $"{to}|{to}_Code|{to}(Code desc)|DB9.8|{PLCDataType.CharArrays}|12|EQ2",
+                $"{to}|{to}_Old_Flag||DB9.9|{PLCDataType.Bool}|1|EQ2",
                 $"{to}|{to}_Run|{to}(Run desc)|DB9.8|{PLCDataType.Bool}|1|EQ2",
             };
             Assert.Equal(copied, Details("stationNo = @to", new { to }));

@@ -107,7 +107,7 @@ namespace SysaTro.Module.WCS.Application.plcdatainsertService {
                     }
                     else
                     {
-                        Value = "0";
+                        Value = stationdetailEntitys.stationType == EnumCommon.PLCDataType.布尔型 ? "False" : "0";
                     }
                 }
                 else

@@ -179,7 +179,7 @@ namespace SysaTro.Module.WCS.Application.stationdetailService
                             Length = "1";
                             break;
                         case PLCDataType.DWord:
-                            Length = "2";
+                            Length = "4";
                             break;
                         case PLCDataType.Word:
                             Length = "2";
@@ -197,7 +197,7 @@ namespace SysaTro.Module.WCS.Application.stationdetailService
                             Length = "8";
                             break;
                         case PLCDataType.Int:
-                            Length = "4";
+                            Length = "2";
                             break;
                         case PLCDataType.LWord:
                             Length = "8";
@@ -232,8 +232,8 @@ namespace SysaTro.Module.WCS.Application.stationdetailService
                         {
                             stationNo = model.StationNoNew,
                             flagName = item.flagName,
-                            stationName = model.StationNoNew + "_" + item.stationName.Split('_')[1],
-                            stationDesc = model.StationNoNew + "(" + item.stationDesc.Split('(')[1],
+                            stationName = model.StationNoNew + "_" + item.flagName,
+                            stationDesc = item.stationDesc?.IndexOf('(') >= 0 ? model.StationNoNew + item.stationDesc.Substring(item.stationDesc.IndexOf('(')) : item.stationDesc,
                             stationAddress = item.stationAddress,
                             stationType = item.stationType,
                             stationLength = item.stationLength,
@@ -241,7 +241,7 @@ namespace SysaTro.Module.WCS.Application.stationdetailService
                             InteractionMode = item.InteractionMode,
                         };
                         stationdetailEntities.Add(stationdetailEntity);
-                        AddressCheck.Add(model.StationNoNew + "_" + item.stationName.Split('_')[1]);
+                        AddressCheck.Add(stationdetailEntity.stationName);
                     }
                     IList<stationdetailEntity> CheckAddress = await _repository.Find(t => AddressCheck.Contains(t.stationName) && t.Deleted == false).ToListAsync();
                     if (CheckAddress.Count > 0)
