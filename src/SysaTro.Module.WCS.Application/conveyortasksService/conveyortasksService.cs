@@ -823,11 +823,11 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
 
                 if (model.isRequestWH)
                 {
-                    var InterfaceConfigListRequestWH_All = config.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "堆垛机入库申请" && it.AreaId == 0);
+                    var InterfaceConfigListRequestWH_All = config.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "堆垛机入库申请" && it.AreaId == 0);
 
                     if (InterfaceConfigListRequestWH_All == null)
                     {
-                        var InterfaceConfigListRequestWH_this = config.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "堆垛机入库申请" && it.AreaId == model.areaId);
+                        var InterfaceConfigListRequestWH_this = config.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "堆垛机入库申请" && it.AreaId == model.areaId);
                         if (InterfaceConfigListRequestWH_this != null)
                         {
                             InterfaceConfigListRequestWH = InterfaceConfigListRequestWH_this;
@@ -847,10 +847,10 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
 
                 InterfaceConfiguration InterfaceConfigListreportTask = null;
 
-                var InterfaceConfigListreportTask_All = config.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "输送线任务上报" && it.AreaId == 0);
+                var InterfaceConfigListreportTask_All = config.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "输送线任务上报" && it.AreaId == 0);
                 if (InterfaceConfigListreportTask_All == null)
                 {
-                    var InterfaceConfigListreportTask_this = config.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "输送线任务上报" && it.AreaId == model.areaId);
+                    var InterfaceConfigListreportTask_this = config.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "输送线任务上报" && it.AreaId == model.areaId);
 
                     if (InterfaceConfigListreportTask_this != null)
                     {
@@ -974,7 +974,7 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                                         reqAddWare.containerType = ContainerType.空棧板;
                                     }
                                     reqAddWare.areaId = model.areaId;
-                                    reqAddWare.code = Result.成功;
+                                    reqAddWare.code = Result.Success;
 
 
                                     if (Res)
@@ -1044,7 +1044,7 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                                 var reqAddWare = _mapper.Map<requesttasksEntity>(AddWare1);
 
                                 reqAddWare.containerType = ContainerType.空棧板;
-                                reqAddWare.code = Result.成功;
+                                reqAddWare.code = Result.Success;
                                 reqAddWare.areaId = model.areaId;
 
 

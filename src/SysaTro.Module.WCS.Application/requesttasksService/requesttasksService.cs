@@ -160,10 +160,10 @@ namespace SysaTro.Module.WCS.Application.requesttasksService
                 if (model.taskType == TaskRequestType.conveyors)
                 {
                     InterfaceConfiguration requestConveyorsUrl = null;
-                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "输送线任务申请" && it.AreaId == 0);
+                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "输送线任务申请" && it.AreaId == 0);
                     if (InterfaceConfig1 == null)
                     {
-                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "输送线任务申请" && it.AreaId == model.areaId);
+                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "输送线任务申请" && it.AreaId == model.areaId);
                         if (InterfaceConfig2 == null) return ResultModel.Failed("未配置输送线任务申请接口地址!");
                         else requestConveyorsUrl = InterfaceConfig2;
                     }
@@ -186,7 +186,7 @@ namespace SysaTro.Module.WCS.Application.requesttasksService
                     requestModel.taskId = ((int)OrderPrefix.输送线).ToString() + IdHelper.NextId().ToString();
                     var repositoryModel = _mapper.Map<requesttasksEntity>(model);
                     repositoryModel.taskId = requestModel.taskId;
-                    repositoryModel.code = Result.Failed;//请求申请时任务要求执行结果默认失败
+                    repositoryModel.code = Result.Fail;//请求申请时任务要求执行结果默认失败
                     using (var uow = _dbContext.NewUnitOfWork())
                     {
                         var Res = await this._repository.AddAsync(repositoryModel, uow);
@@ -198,10 +198,10 @@ namespace SysaTro.Module.WCS.Application.requesttasksService
                 else if (model.taskType == TaskRequestType.stackerin)
                 {
                     InterfaceConfiguration setStackerUrl = null;
-                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "堆垛机入库申请" && it.AreaId == 0);
+                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "堆垛机入库申请" && it.AreaId == 0);
                     if (InterfaceConfig1 == null)
                     {
-                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "堆垛机入库申请" && it.AreaId == model.areaId);
+                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "堆垛机入库申请" && it.AreaId == model.areaId);
                         if (InterfaceConfig2 == null) return ResultModel.Failed("未配置堆垛机入库申请接口地址!");
                         else setStackerUrl = InterfaceConfig2;
                     }
@@ -223,7 +223,7 @@ namespace SysaTro.Module.WCS.Application.requesttasksService
                     requestModel.taskId = ((int)OrderPrefix.堆垛机入库).ToString() + IdHelper.NextId().ToString();
                     var repositoryModel = _mapper.Map<requesttasksEntity>(model);
                     repositoryModel.taskId = requestModel.taskId;
-                    repositoryModel.code = Result.Failed;//请求申请时任务要求执行结果默认失败
+                    repositoryModel.code = Result.Fail;//请求申请时任务要求执行结果默认失败
                     using (var uow = _dbContext.NewUnitOfWork())
                     {
                         var Res = await this._repository.AddAsync(repositoryModel, uow);
@@ -235,10 +235,10 @@ namespace SysaTro.Module.WCS.Application.requesttasksService
                 else if (model.taskType == TaskRequestType.autoDev)
                 {
                     InterfaceConfiguration autoDevRequestUrl = null;
-                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "自动化设备任务申请" && it.AreaId == 0);
+                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "自动化设备任务申请" && it.AreaId == 0);
                     if (InterfaceConfig1 == null)
                     {
-                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "自动化设备任务申请" && it.AreaId == model.areaId);
+                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "自动化设备任务申请" && it.AreaId == model.areaId);
                         if (InterfaceConfig2 == null) return ResultModel.Failed("未配置自动化设备任务申请接口地址!");
                         else autoDevRequestUrl = InterfaceConfig2;
                     }
@@ -257,7 +257,7 @@ namespace SysaTro.Module.WCS.Application.requesttasksService
                         requestModel.taskId = ((int)OrderPrefix.拆盘机拆盘).ToString() + IdHelper.NextId().ToString();
                         var repositoryModel = _mapper.Map<requesttasksEntity>(model);
                         repositoryModel.taskId = requestModel.taskId;
-                        repositoryModel.code = Result.Failed;//请求申请时任务要求执行结果默认失败
+                        repositoryModel.code = Result.Fail;//请求申请时任务要求执行结果默认失败
                         using (var uow = _dbContext.NewUnitOfWork())
                         {
                             var Res = await this._repository.AddAsync(repositoryModel, uow);
@@ -274,10 +274,10 @@ namespace SysaTro.Module.WCS.Application.requesttasksService
                 else if (model.taskType == TaskRequestType.rgvtask)
                 {
                     InterfaceConfiguration requestExecuteUrl = null;
-                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "堆垛机执行申请" && it.AreaId == 0);
+                    InterfaceConfiguration InterfaceConfig1 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "堆垛机执行申请" && it.AreaId == 0);
                     if (InterfaceConfig1 == null)
                     {
-                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.启用 && it.InterfaceName == "堆垛机执行申请" && it.AreaId == model.areaId);
+                        InterfaceConfiguration InterfaceConfig2 = _wCSConfig.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "堆垛机执行申请" && it.AreaId == model.areaId);
                         if (InterfaceConfig2 == null) return ResultModel.Failed("未配置堆垛机执行申请接口地址!");
                         else requestExecuteUrl = InterfaceConfig2;
                     }

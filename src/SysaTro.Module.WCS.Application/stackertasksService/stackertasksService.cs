@@ -648,10 +648,10 @@ namespace SysaTro.Module.WCS.Application.stackertasksService
             {
                 var _config = _configProvider.Get<WCSConfig>();
                 InterfaceConfiguration interfaceConfiguration = null;
-                var Pro = _config.InterfaceConfig.Find(it => it.Enabled == Enabled.使用 && it.InterfaceName == "堆垛机任务上报" && it.AreaId == 0);
+                var Pro = _config.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "堆垛机任务上报" && it.AreaId == 0);
                 if(Pro == null)
                 {
-                    var Pro1 = _config.InterfaceConfig.Find(it => it.Enabled == Enabled.使用 && it.InterfaceName == "堆垛机任务上报" && it.AreaId == model.areaId);
+                    var Pro1 = _config.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "堆垛机任务上报" && it.AreaId == model.areaId);
                     if (Pro1 == null)
                     {
                         return resultModel.Failed("未配置堆垛机任务上报接口");

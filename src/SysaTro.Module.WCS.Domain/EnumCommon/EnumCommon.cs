@@ -96,9 +96,7 @@ namespace SysaTro.Module.WCS.Domain.EnumCommon
     public enum Result
     {
         Fail = 0,
-        Failed = Fail,
-        Success = 1,
-        成功 = Success
+        Success = 1
     }
 
     /// <summary>

@@ -5,9 +5,7 @@ namespace SysaTro.Module.Wcs.Domain.EnumCommon
     /// </summary>
     public enum Enabled
     {
-        Enable = 1,
-        启用 = Enable,
-        使用 = Enable
+        Enable = 1
     }
 
     /// <summary>
