@@ -162,12 +162,12 @@ namespace SysaTro.Module.WCS.Application.apimessageService
                 {
                     int Day = 90;
                     var config = _configProvider.Get<WCSConfig>();
-                    InterfaceConfiguration ApiConfigStackert1 = config.InterfaceConfig.Find(it => ("Log删除").Equals(it.InterfaceName));
-                    if (ApiConfigStackert1 != null)
+                    InterfaceConfiguration LogDeleteConfig = config.InterfaceConfig.Find(it => ("Log删除").Equals(it.InterfaceName));
+                    if (LogDeleteConfig != null)
                     {
-                        if (!string.IsNullOrEmpty(ApiConfigStackert1.Url) && Regex.IsMatch(ApiConfigStackert1.Url, "^\\d+$"))
+                        if (!string.IsNullOrEmpty(LogDeleteConfig.Url) && Regex.IsMatch(LogDeleteConfig.Url, "^\\d+$"))
                         {
-                            Day = ApiConfigStackert1.Url.ToInt();
+                            Day = LogDeleteConfig.Url.ToInt();
                         }
                     }
                     DateTime dt = DateTime.Now.AddDays(-Day);

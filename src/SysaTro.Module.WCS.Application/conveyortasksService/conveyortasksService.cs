@@ -128,9 +128,9 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                             var executetasksEntity = _mapper.Map<executetasksEntity>(Task);
 
                             executetasksEntity.CreatedTime = DateTime.Now;
-                            var Eqment = await this._stationRepository.Find(t => t.stationNo == Task.startPoint, true).FirstAsync(); if (Eqment != null)
+                            var StartStation = await this._stationRepository.Find(t => t.stationNo == Task.startPoint, true).FirstAsync(); if (StartStation != null)
                             {
-                                executetasksEntity.facilityNo = Eqment.stationEquipment;
+                                executetasksEntity.facilityNo = StartStation.stationEquipment;
                             }
 
                             executetasksEntity.facilityTaskState = FacilityTaskExcuteState.已删除;
@@ -185,9 +185,9 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
 
                             executetasksEntity.CreatedTime = DateTime.Now;
 
-                            var Eqment = await this._stationRepository.Find(t => t.stationNo == Task.startPoint, true).FirstAsync(); if (Eqment != null)
+                            var StartStation = await this._stationRepository.Find(t => t.stationNo == Task.startPoint, true).FirstAsync(); if (StartStation != null)
                             {
-                                executetasksEntity.facilityNo = Eqment.stationEquipment;
+                                executetasksEntity.facilityNo = StartStation.stationEquipment;
                             }
 
                             executetasksEntity.facilityTaskState = FacilityTaskExcuteState.已删除;
@@ -231,9 +231,9 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
 
                         executetasksEntity.CreatedTime = DateTime.Now;
 
-                        var Eqment = await this._stationRepository.Find(t => t.stationNo == Task.startPoint, true).FirstAsync(); if (Eqment != null)
+                        var StartStation = await this._stationRepository.Find(t => t.stationNo == Task.startPoint, true).FirstAsync(); if (StartStation != null)
                         {
-                            executetasksEntity.facilityNo = Eqment.stationEquipment;
+                            executetasksEntity.facilityNo = StartStation.stationEquipment;
                         }
 
                         executetasksEntity.facilityTaskState = FacilityTaskExcuteState.已删除;
@@ -375,9 +375,9 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                                         var executetasksEntity = _mapper.Map<executetasksEntity>(GetTask);
 
                                         executetasksEntity.CreatedTime = DateTime.Now;
-                                        var Eqment = await this._stationRepository.Find(t => t.stationNo == GetTask.startPoint, true).FirstAsync(); if (Eqment != null)
+                                        var StartStation = await this._stationRepository.Find(t => t.stationNo == GetTask.startPoint, true).FirstAsync(); if (StartStation != null)
                                         {
-                                            executetasksEntity.facilityNo = Eqment.stationEquipment;
+                                            executetasksEntity.facilityNo = StartStation.stationEquipment;
                                         }
 
                                         executetasksEntity.facilityTaskState = FacilityTaskExcuteState.已取消;
@@ -432,9 +432,9 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
 
                                         executetasksEntity.CreatedTime = DateTime.Now;
 
-                                        var Eqment = await this._stationRepository.Find(t => t.stationNo == GetTask.startPoint, true).FirstAsync(); if (Eqment != null)
+                                        var StartStation = await this._stationRepository.Find(t => t.stationNo == GetTask.startPoint, true).FirstAsync(); if (StartStation != null)
                                         {
-                                            executetasksEntity.facilityNo = Eqment.stationEquipment;
+                                            executetasksEntity.facilityNo = StartStation.stationEquipment;
                                         }
 
                                         executetasksEntity.facilityTaskState = FacilityTaskExcuteState.已取消;
@@ -479,9 +479,9 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
 
                                     executetasksEntity.CreatedTime = DateTime.Now;
 
-                                    var Eqment = await this._stationRepository.Find(t => t.stationNo == GetTask.startPoint, true).FirstAsync(); if (Eqment != null)
+                                    var StartStation = await this._stationRepository.Find(t => t.stationNo == GetTask.startPoint, true).FirstAsync(); if (StartStation != null)
                                     {
-                                        executetasksEntity.facilityNo = Eqment.stationEquipment;
+                                        executetasksEntity.facilityNo = StartStation.stationEquipment;
                                     }
 
                                     executetasksEntity.facilityTaskState = FacilityTaskExcuteState.已取消;
@@ -558,9 +558,9 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                                         var executetasksEntity = _mapper.Map<executetasksEntity>(GetTask);
 
                                         executetasksEntity.CreatedTime = DateTime.Now;
-                                        var Eqment = await this._stationRepository.Find(t => t.stationNo == GetTask.startPoint, true).FirstAsync(); if (Eqment != null)
+                                        var StartStation = await this._stationRepository.Find(t => t.stationNo == GetTask.startPoint, true).FirstAsync(); if (StartStation != null)
                                         {
-                                            executetasksEntity.facilityNo = Eqment.stationEquipment;
+                                            executetasksEntity.facilityNo = StartStation.stationEquipment;
                                         }
 
                                         executetasksEntity.facilityTaskState = FacilityTaskExcuteState.已完成;
@@ -614,9 +614,9 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                                         var executetasksEntity = _mapper.Map<executetasksEntity>(GetTask);
 
                                         executetasksEntity.CreatedTime = DateTime.Now;
-                                        var Eqment = await this._stationRepository.Find(t => t.stationNo == GetTask.startPoint, true).FirstAsync(); if (Eqment != null)
+                                        var StartStation = await this._stationRepository.Find(t => t.stationNo == GetTask.startPoint, true).FirstAsync(); if (StartStation != null)
                                         {
-                                            executetasksEntity.facilityNo = Eqment.stationEquipment;
+                                            executetasksEntity.facilityNo = StartStation.stationEquipment;
                                         }
 
                                         executetasksEntity.facilityTaskState = FacilityTaskExcuteState.已完成;
@@ -660,9 +660,9 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                                     var executetasksEntity = _mapper.Map<executetasksEntity>(GetTask);
 
                                     executetasksEntity.CreatedTime = DateTime.Now;
-                                    var Eqment = await this._stationRepository.Find(t => t.stationNo == GetTask.startPoint, true).FirstAsync(); if (Eqment != null)
+                                    var StartStation = await this._stationRepository.Find(t => t.stationNo == GetTask.startPoint, true).FirstAsync(); if (StartStation != null)
                                     {
-                                        executetasksEntity.facilityNo = Eqment.stationEquipment;
+                                        executetasksEntity.facilityNo = StartStation.stationEquipment;
                                     }
 
                                     executetasksEntity.facilityTaskState = FacilityTaskExcuteState.已完成;
@@ -759,9 +759,9 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
 
                             var executetasksEntity = _mapper.Map<executetasksEntity>(Task);
 
-                            var Eqment = await this._stationRepository.Find(t => t.stationNo == Task.startPoint, true).FirstAsync(); if (Eqment != null)
+                            var StartStation = await this._stationRepository.Find(t => t.stationNo == Task.startPoint, true).FirstAsync(); if (StartStation != null)
                             {
-                                executetasksEntity.facilityNo = Eqment.stationEquipment;
+                                executetasksEntity.facilityNo = StartStation.stationEquipment;
                             }
 
                             executetasksEntity.facilityTaskState = FacilityTaskExcuteState.已下发plc;
@@ -904,9 +904,9 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
 
                     executetasksEntity.CreatedTime = DateTime.Now;
 
-                    var Eqment = await this._stationRepository.Find(t => t.stationNo == Task.startPoint, true).FirstAsync(); if (Eqment != null)
+                    var StartStation = await this._stationRepository.Find(t => t.stationNo == Task.startPoint, true).FirstAsync(); if (StartStation != null)
                     {
-                        executetasksEntity.facilityNo = Eqment.stationEquipment;
+                        executetasksEntity.facilityNo = StartStation.stationEquipment;
                     }
 
                     executetasksEntity.facilityTaskState = FacilityTaskExcuteState.已完成plc;
@@ -1180,9 +1180,9 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                 {
                     var executetasksEntity = _mapper.Map<executetasksEntity>(Task);
 
-                    var Eqment = await this._stationRepository.Find(t => t.stationNo == Task.startPoint, true).FirstAsync(); if (Eqment != null)
+                    var StartStation = await this._stationRepository.Find(t => t.stationNo == Task.startPoint, true).FirstAsync(); if (StartStation != null)
                     {
-                        executetasksEntity.facilityNo = Eqment.stationEquipment;
+                        executetasksEntity.facilityNo = StartStation.stationEquipment;
                     }
 
                     executetasksEntity.facilityTaskState = FacilityTaskExcuteState.任务重发;

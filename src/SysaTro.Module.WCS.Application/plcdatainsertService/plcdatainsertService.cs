@@ -152,7 +152,7 @@ namespace SysaTro.Module.WCS.Application.plcdatainsertService {
 
         }
 
-        public IResultModel CheckData(string Value,stationdetailEntity pLCDataType) {
+        public IResultModel CheckData(string Value,stationdetailEntity stationdetail) {
             try
             {
                 string CheckNews = "OK";//记录错误信息
@@ -168,7 +168,7 @@ namespace SysaTro.Module.WCS.Application.plcdatainsertService {
                 double inputResult_double;
                 int CharLength;
                 int VCharLength;
-                switch (pLCDataType.stationType)
+                switch (stationdetail.stationType)
                 {
                     case EnumCommon.PLCDataType.布尔型:
                         inputResult = Convert.ToBoolean(Value);//如果按字符模式有问题
@@ -201,17 +201,17 @@ namespace SysaTro.Module.WCS.Application.plcdatainsertService {
                         inputResult_double = Convert.ToDouble(Value);
                         break;
                     case EnumCommon.PLCDataType.字符型:
-                        CharLength = Convert.ToInt32(pLCDataType.stationLength);
+                        CharLength = Convert.ToInt32(stationdetail.stationLength);
                         if (Value.Length > CharLength)
                         {
-                            CheckNews = "写入值数据不符合要求!数据类型:" + pLCDataType.ToString() + "写入值:" + Value + ",长度超出设定范围";
+                            CheckNews = "写入值数据不符合要求!数据类型:" + stationdetail.ToString() + "写入值:" + Value + ",长度超出设定范围";
                         }
                         break;
                     case EnumCommon.PLCDataType.可视字符型:
-                        VCharLength = Convert.ToInt32(pLCDataType.stationLength);
+                        VCharLength = Convert.ToInt32(stationdetail.stationLength);
                         if (Value.Length > VCharLength)
                         {
-                            CheckNews = "写入值数据不符合要求!数据类型:" + pLCDataType.ToString() + "写入值:" + Value + ",长度超出设定范围";
+                            CheckNews = "写入值数据不符合要求!数据类型:" + stationdetail.ToString() + "写入值:" + Value + ",长度超出设定范围";
                         }
                         break;
 

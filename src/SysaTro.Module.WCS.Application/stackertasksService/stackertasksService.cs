@@ -648,20 +648,19 @@ namespace SysaTro.Module.WCS.Application.stackertasksService
             {
                 var _config = _configProvider.Get<WCSConfig>();
                 InterfaceConfiguration interfaceConfiguration = null;
-                var Pro = _config.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "堆垛机任务上报" && it.AreaId == 0);
-                if(Pro == null)
+                var allAreasConfig = _config.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "堆垛机任务上报" && it.AreaId == 0);
+                if(allAreasConfig == null)
                 {
-                    var Pro1 = _config.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "堆垛机任务上报" && it.AreaId == model.areaId);
-                    if (Pro1 == null)
+                    var areaConfig = _config.InterfaceConfig.Find(it => it.Enabled == Enabled.Enable && it.InterfaceName == "堆垛机任务上报" && it.AreaId == model.areaId);
+                    if (areaConfig == null)
                     {
                         return resultModel.Failed("未配置堆垛机任务上报接口");
                     }
-                    interfaceConfiguration = Pro1;
-                    Pro1 = null;
+                    interfaceConfiguration = areaConfig;
                 }
                 else
                 {
-                    interfaceConfiguration = Pro;
+                    interfaceConfiguration = allAreasConfig;
                 }
                 
                 //检查任务号是否存在   检查是否有已入队的此任务

@@ -33,13 +33,13 @@ namespace SysaTro.Module.WCS.Application.toolsService
             try
             {
                 string Json = JsonConvert.SerializeObject(RequestBody);
-                var Request = await HttpPost(interfaceConfiguration.Url, Json);
+                var Response = await HttpPost(interfaceConfiguration.Url, Json);
 
-                if (Request.Successful)
+                if (Response.Successful)
                 {
                     //保存请求日志
                     //自动化设备调用WMS时，以返回结果做为接口日志结果
-                    var apiResult = JsonConvert.DeserializeObject<WmsApiResult>(Request.Data);
+                    var apiResult = JsonConvert.DeserializeObject<WmsApiResult>(Response.Data);
                     if (apiResult.code == "1")
                     {
                         apimessageEntity apimessageEntity = new apimessageEntity()
@@ -50,7 +50,7 @@ namespace SysaTro.Module.WCS.Application.toolsService
                             messageName = interfaceConfiguration.InterfaceName,
                             messageNo = TaskNo,
                             messageRequset = Json,
-                            messageResponse = Request.Data,
+                            messageResponse = Response.Data,
                             resultCode = EnumCommon.Result.Success,
                             inputType = EnumCommon.YesOrNo.Yes,
 
@@ -69,7 +69,7 @@ namespace SysaTro.Module.WCS.Application.toolsService
                             messageName = interfaceConfiguration.InterfaceName,
                             messageNo = TaskNo,
                             messageRequset = Json,
-                            messageResponse = Request.Data,
+                            messageResponse = Response.Data,
                             resultCode = EnumCommon.Result.Fail,
                             inputType = EnumCommon.YesOrNo.Yes,
 
@@ -89,13 +89,13 @@ namespace SysaTro.Module.WCS.Application.toolsService
                         messageName = interfaceConfiguration.InterfaceName,
                         messageNo = TaskNo,
                         messageRequset = Json,
-                        messageResponse = Request.Msg,
+                        messageResponse = Response.Msg,
                         resultCode = EnumCommon.Result.Fail,
                         inputType = EnumCommon.YesOrNo.Yes,
 
                     };
                     var Res = await _apimessageRepository.AddAsync(apimessageEntity);
-                    return ResultModel.Failed("接口调用失败：" + Request.Msg);
+                    return ResultModel.Failed("接口调用失败：" + Response.Msg);
 
 
                 }
@@ -117,13 +117,13 @@ namespace SysaTro.Module.WCS.Application.toolsService
             try
             {
                 string Json = JsonConvert.SerializeObject(RequestBody);
-                var Request = await HttpPost(interfaceConfiguration.Url, Json);
+                var Response = await HttpPost(interfaceConfiguration.Url, Json);
 
-                if (Request.Successful)
+                if (Response.Successful)
                 {
                     //保存请求日志
                     //自动化设备调用WMS时，以返回结果做为接口日志结果
-                    var apiResult = JsonConvert.DeserializeObject<WmsApiResult>(Request.Data);
+                    var apiResult = JsonConvert.DeserializeObject<WmsApiResult>(Response.Data);
                     if (apiResult.code == "1")
                     {
                         apimessageEntity apimessageEntity = new apimessageEntity()
@@ -134,7 +134,7 @@ namespace SysaTro.Module.WCS.Application.toolsService
                             messageName = interfaceConfiguration.InterfaceName,
                             messageNo = TaskNo,
                             messageRequset = Json,
-                            messageResponse = Request.Data,
+                            messageResponse = Response.Data,
                             resultCode = EnumCommon.Result.Success,
                             inputType = EnumCommon.YesOrNo.Yes,
 
@@ -152,7 +152,7 @@ namespace SysaTro.Module.WCS.Application.toolsService
                             messageName = interfaceConfiguration.InterfaceName,
                             messageNo = TaskNo,
                             messageRequset = Json,
-                            messageResponse = Request.Data,
+                            messageResponse = Response.Data,
                             resultCode = EnumCommon.Result.Fail,
                             inputType = EnumCommon.YesOrNo.Yes,
 
@@ -172,13 +172,13 @@ namespace SysaTro.Module.WCS.Application.toolsService
                         messageName = interfaceConfiguration.InterfaceName,
                         messageNo = TaskNo,
                         messageRequset = Json,
-                        messageResponse = Request.Msg,
+                        messageResponse = Response.Msg,
                         resultCode = EnumCommon.Result.Fail,
                         inputType = EnumCommon.YesOrNo.Yes,
 
                     };
                     var Res = await _apimessageRepository.AddAsync(apimessageEntity);
-                    return resultModel.Failed("接口调用失败：" + Request.Msg);
+                    return resultModel.Failed("接口调用失败：" + Response.Msg);
 
                 }
 
@@ -200,11 +200,11 @@ namespace SysaTro.Module.WCS.Application.toolsService
             try
             {
                 string Json = JsonConvert.SerializeObject(RequestBody);
-                var Request = await HttpPost(interfaceConfiguration.Url, Json);
+                var Response = await HttpPost(interfaceConfiguration.Url, Json);
 
-                if (Request.Successful)
+                if (Response.Successful)
                 {
-                    var apiResult = JsonConvert.DeserializeObject<WmsApiResult>(Request.Data);
+                    var apiResult = JsonConvert.DeserializeObject<WmsApiResult>(Response.Data);
                     if (apiResult.code == "1")
                     {
                        
@@ -215,7 +215,7 @@ namespace SysaTro.Module.WCS.Application.toolsService
                 }
                 else
                 {
-                    return ResultModel.Failed("接口调用失败：" + Request.Msg);
+                    return ResultModel.Failed("接口调用失败：" + Response.Msg);
 
 
                 }
@@ -237,11 +237,11 @@ namespace SysaTro.Module.WCS.Application.toolsService
             try
             {
                 string Json = JsonConvert.SerializeObject(RequestBody);
-                var Request = await HttpPost(interfaceConfiguration.Url, Json);
+                var Response = await HttpPost(interfaceConfiguration.Url, Json);
 
-                if (Request.Successful)
+                if (Response.Successful)
                 {
-                    var apiResult = JsonConvert.DeserializeObject<WmsApiResult>(Request.Data);
+                    var apiResult = JsonConvert.DeserializeObject<WmsApiResult>(Response.Data);
                     if (apiResult.code == "1")
                     {
                         return resultModel.Success(apiResult.data.ToString(), "success");
@@ -251,7 +251,7 @@ namespace SysaTro.Module.WCS.Application.toolsService
                 }
                 else
                 {
-                    return resultModel.Failed("接口调用失败：" + Request.Msg);
+                    return resultModel.Failed("接口调用失败：" + Response.Msg);
                 }
 
             }
