@@ -951,9 +951,7 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                             var Inreport = _mapper.Map<reportConveyorTask>(Task);
                             Inreport.taskId = OrderPrefix.Station.ToInt().ToString() + IdHelper.NextId().ToString();
 
-                            var hander = InterfaceConfigListreportTask;
-
-                            var predelivere = await this._toolsService.RequestApi(Inreport, hander, model.areaId, Inreport.reqSource, Inreport.taskId);
+                            var predelivere = await this._toolsService.RequestApi(Inreport, InterfaceConfigListreportTask, model.areaId, Inreport.reqSource, Inreport.taskId);
 
                             if (predelivere.Successful)
                             {
@@ -984,9 +982,7 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
 
                                     if (Res)
                                     {
-                                        var HanderWH = InterfaceConfigListRequestWH;
-
-                                        var executeSend = await this._toolsService.RequestApi(AddWare, HanderWH, model.areaId, AddWare.reqSource, AddWare.taskId);
+                                        var executeSend = await this._toolsService.RequestApi(AddWare, InterfaceConfigListRequestWH, model.areaId, AddWare.reqSource, AddWare.taskId);
 
                                         if (executeSend.Successful)
                                         {
@@ -1053,9 +1049,7 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                                     var Res = await this._requesttasksRepository.AddAsync(reqAddWare, uow);
                                     if (Res)
                                     {
-                                        var HanderWH1 = InterfaceConfigListRequestWH;
-
-                                        var executeSend = await this._toolsService.RequestApi(AddWare1, HanderWH1, model.areaId, AddWare1.reqSource, AddWare1.taskId);
+                                        var executeSend = await this._toolsService.RequestApi(AddWare1, InterfaceConfigListRequestWH, model.areaId, AddWare1.reqSource, AddWare1.taskId);
 
                                         if (executeSend.Successful)
                                         {
@@ -1101,7 +1095,7 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
             ResultModel<string> resultModel = new ResultModel<string>();
             try
             {
-                var Res = await Task.Run(() =>
+                return await Task.Run(() =>
                 {
 
 
@@ -1110,18 +1104,16 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                     {
                         var sql = "select  getSequenceNoConveyor('ConveyorTaskID',4) as WorkOrder";
 
-                        var sendTask = conn.Query<SysaTro.Module.WCS.Domain.Wcs.Models.WorkOrder>(sql);
-                        var sendTask1 = sendTask.AsList<SysaTro.Module.WCS.Domain.Wcs.Models.WorkOrder>();
+                        var sendTask = conn.Query<WorkOrder>(sql).AsList();
 
-                        if (sendTask1 != null && sendTask1.Count > 0)
+                        if (sendTask != null && sendTask.Count > 0)
                         {
-                            return resultModel.Success(sendTask1[0].workOrder);
+                            return resultModel.Success(sendTask[0].workOrder);
                         }
 
                         return resultModel.Failed("获取输送线任务号失败!");
                     }
                 });
-                return Res;
             }
             catch (Exception ex)
             {
@@ -1135,24 +1127,22 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
             ResultModel<string> resultModel = new ResultModel<string>();
             try
             {
-                var Res = await Task.Run(() =>
+                return await Task.Run(() =>
                 {
 
                     using (var conn = _dbContext.NewConnection())
                     {
                         var sql = "SELECT NEXT VALUE FOR [dbo].[getSequenceNoConveyor] as WorkOrder";
-                        var sendTask = conn.Query<SysaTro.Module.WCS.Domain.Wcs.Models.WorkOrder>(sql);
-                        var sendTask1 = sendTask.AsList<SysaTro.Module.WCS.Domain.Wcs.Models.WorkOrder>();
+                        var sendTask = conn.Query<WorkOrder>(sql).AsList();
 
-                        if (sendTask1 != null && sendTask1.Count > 0)
+                        if (sendTask != null && sendTask.Count > 0)
                         {
-                            return resultModel.Success(sendTask1[0].workOrder);
+                            return resultModel.Success(sendTask[0].workOrder);
                         }
 
                         return resultModel.Failed("获取输送线任务号失败!");
                     }
                 });
-                return Res;
             }
             catch (Exception ex)
             {

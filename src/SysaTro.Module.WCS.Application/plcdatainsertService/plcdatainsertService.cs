@@ -82,7 +82,7 @@ namespace SysaTro.Module.WCS.Application.plcdatainsertService {
                 {
                     return ResultModel.Failed("此地址:" + StationName + "有多个偏移量配置!请检查");
                 }
-                var stationdetailEntitys = Stationdetial.ToList()[0];
+                var stationdetailEntitys = Stationdetial[0];
 
                 var Equment = await _equipmentRepository.Find(t => t.equipmentNo == stationdetailEntitys.equipmentNo && t.Deleted == false).ToListAsync();
                 if (Equment.Count == 0)
@@ -93,7 +93,7 @@ namespace SysaTro.Module.WCS.Application.plcdatainsertService {
                 {
                     return ResultModel.Failed("此站点"+ StationName + "所属设备" + stationdetailEntitys.equipmentNo + "有多个配置!请检查!");
                 }
-                var equipmentStatus = Equment.ToList()[0].equipmentStatus;
+                var equipmentStatus = Equment[0].equipmentStatus;
                 if (equipmentStatus == EnumCommon.Status.Invalid)
                 {
                     return ResultModel.Failed("此站点" + StationName + "所属设备" + stationdetailEntitys.equipmentNo + "被禁用!");

@@ -35,12 +35,12 @@ namespace SysaTro.Module.WCS.Application.stackertasksService
               .ForMember(dest => dest.facilityTaskType, opt => opt.MapFrom(src => src.taskType)) // 任务类型
               .ForMember(dest => dest.sourceStation, opt => opt.MapFrom(src => src.posCode)) // 起点货位硬件编号
               .ForMember(dest => dest.targetStation, opt => opt.MapFrom(src => src.targetPos)) // 目的货位硬件编号
-              .ForMember(dest => dest.sourceRow, opt => opt.MapFrom(src => src.posCode.Split('-')[0].ToString()))
-              .ForMember(dest => dest.sourceColumn, opt => opt.MapFrom(src => src.posCode.Split('-')[1].ToString()))
-              .ForMember(dest => dest.sourceLayer, opt => opt.MapFrom(src => src.posCode.Split('-')[2].ToString()))
-              .ForMember(dest => dest.targetRow, opt => opt.MapFrom(src => src.targetPos.Split('-')[0].ToString()))
-              .ForMember(dest => dest.targetColumn, opt => opt.MapFrom(src => src.targetPos.Split('-')[1].ToString()))
-              .ForMember(dest => dest.targetLayer, opt => opt.MapFrom(src => src.targetPos.Split('-')[2].ToString()));
+              .ForMember(dest => dest.sourceRow, opt => opt.MapFrom(src => src.posCode.Split('-')[0]))
+              .ForMember(dest => dest.sourceColumn, opt => opt.MapFrom(src => src.posCode.Split('-')[1]))
+              .ForMember(dest => dest.sourceLayer, opt => opt.MapFrom(src => src.posCode.Split('-')[2]))
+              .ForMember(dest => dest.targetRow, opt => opt.MapFrom(src => src.targetPos.Split('-')[0]))
+              .ForMember(dest => dest.targetColumn, opt => opt.MapFrom(src => src.targetPos.Split('-')[1]))
+              .ForMember(dest => dest.targetLayer, opt => opt.MapFrom(src => src.targetPos.Split('-')[2]));
 
             cfg.CreateMap<stackertasksEntity, reportStackerTask>()
               .ForMember(dest => dest.reqSource, opt => opt.MapFrom(src => "TrWCS"))

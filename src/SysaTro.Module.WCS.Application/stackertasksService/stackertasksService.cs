@@ -712,8 +712,7 @@ namespace SysaTro.Module.WCS.Application.stackertasksService
                             uow.Commit();
                             if (task.taskType == TaskType.空托盘入库任务)
                             {
-                                string ret1 = $"{task.containerCode}&{task.targetPos}";
-                                return resultModel.Success(ret1, "success");
+                                return resultModel.Success($"{task.containerCode}&{task.targetPos}", "success");
                             }
                             else
                             {
@@ -751,7 +750,7 @@ namespace SysaTro.Module.WCS.Application.stackertasksService
             ResultModel<string> resultModel = new ResultModel<string>();
             try
             {
-                var Res = (IResultModel<string>)await Task.Run(() =>
+                return await Task.Run(() =>
                 {
                     using (var conn = _dbContext.NewConnection())
                     {
@@ -768,7 +767,6 @@ namespace SysaTro.Module.WCS.Application.stackertasksService
                     }
 
                 });
-                return Res;
             }
             catch (Exception ex)
             {
@@ -784,7 +782,7 @@ namespace SysaTro.Module.WCS.Application.stackertasksService
             ResultModel<string> resultModel = new ResultModel<string>();
             try
             {
-                var Res = (IResultModel<string>)await Task.Run(() =>
+                return await Task.Run(() =>
                 {
                     using (var conn = _dbContext.NewConnection())
                     {
@@ -801,7 +799,6 @@ namespace SysaTro.Module.WCS.Application.stackertasksService
                     }
 
                 });
-                return Res;
             }
             catch (Exception ex)
             {

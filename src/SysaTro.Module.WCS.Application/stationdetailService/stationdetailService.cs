@@ -167,7 +167,7 @@ namespace SysaTro.Module.WCS.Application.stationdetailService
             var resultModel = new ResultModel<string>();
             try
             {
-                var Res = await Task.Run(() =>
+                return await Task.Run(() =>
                 {
                     string Length = "";
                     switch (Type)
@@ -209,7 +209,6 @@ namespace SysaTro.Module.WCS.Application.stationdetailService
                     return resultModel.Success(Length, "success");
                 }
                 );
-                return Res;
             }
             catch (Exception ex)
             {

@@ -274,7 +274,7 @@ namespace SysaTro.Module.WCS.Application.toolsService
             ResultModel<string> resultModel = new ResultModel<string>();
             try
             {
-                var Res = await Task.Run(() =>
+                return await Task.Run(() =>
                 {
                     Encoding encoding = Encoding.UTF8;
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
@@ -291,7 +291,6 @@ namespace SysaTro.Module.WCS.Application.toolsService
                         return resultModel.Success(reader.ReadToEnd(), "success");
                     }
                 });
-                return Res;
 
             }
             catch (Exception ex)
