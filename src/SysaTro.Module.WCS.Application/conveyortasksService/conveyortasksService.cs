@@ -1021,10 +1021,10 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                 {
                     if (model.isRequestWH)
                     {
-                        var GetTask1 = await this._requesttasksRepository.Find(t => t.taskType == TaskRequestType.出栈请求 && t.containerCode == model.containerCode && t.station == model.station, true).FirstAsync();
+                        var OutRequest = await this._requesttasksRepository.Find(t => t.taskType == TaskRequestType.出栈请求 && t.containerCode == model.containerCode && t.station == model.station, true).FirstAsync();
 
 
-                        if (GetTask1 == null)
+                        if (OutRequest == null)
                         {
                             var tasksOutList = await this._conveyortaskslogRepository.Find(t => t.facilityTaskId == model.taskId && t.containerCode == model.containerCode && t.taskType == TaskType.来料请求 && t.endPoint == model.station, true).ToListAsync();
 
@@ -1034,10 +1034,10 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
 
 
                                 var tasksOut = tasksOutList.OrderByDescending(t => t.CreatedTime).ToList()[0];
-                                var AddWare1 = _mapper.Map<requestStackerTasks>(tasksOut);
+                                var AddWare = _mapper.Map<requestStackerTasks>(tasksOut);
 
-                                AddWare1.taskId = OrderPrefix.StackerCrane.ToInt().ToString() + IdHelper.NextId().ToString();
-                                var reqAddWare = _mapper.Map<requesttasksEntity>(AddWare1);
+                                AddWare.taskId = OrderPrefix.StackerCrane.ToInt().ToString() + IdHelper.NextId().ToString();
+                                var reqAddWare = _mapper.Map<requesttasksEntity>(AddWare);
 
                                 reqAddWare.containerType = ContainerType.空棧板;
                                 reqAddWare.code = Result.Success;
@@ -1049,7 +1049,7 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                                     var Res = await this._requesttasksRepository.AddAsync(reqAddWare, uow);
                                     if (Res)
                                     {
-                                        var executeSend = await this._toolsService.RequestApi(AddWare1, InterfaceConfigListRequestWH, model.areaId, AddWare1.reqSource, AddWare1.taskId);
+                                        var executeSend = await this._toolsService.RequestApi(AddWare, InterfaceConfigListRequestWH, model.areaId, AddWare.reqSource, AddWare.taskId);
 
                                         if (executeSend.Successful)
                                         {

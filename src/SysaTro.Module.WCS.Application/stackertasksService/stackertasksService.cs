@@ -86,11 +86,11 @@ namespace SysaTro.Module.WCS.Application.stackertasksService
             else
             {
                 var logModel = _mapper.Map<stackertaskslogQueryModel>(model);
-                var result1 = new QueryResultModel<stackertaskslogEntity>();
-                result1.Rows = await _stackertaskslogRepository.Query(logModel);
-                result1.Total = logModel.TotalCount;
+                var logResult = new QueryResultModel<stackertaskslogEntity>();
+                logResult.Rows = await _stackertaskslogRepository.Query(logModel);
+                logResult.Total = logModel.TotalCount;
 
-                return ResultModel.Success(result1);
+                return ResultModel.Success(logResult);
             }
         }
 
