@@ -175,6 +175,12 @@ namespace SysaTro.Module.WCS.Tests
             Assert.Equal((int)FacilityTaskExcuteState.已完成, ExecuteStates(b).Last());
             Assert.Equal(0, Requests(request));
             Assert.Equal(1, RequestLogs(request));
+
+            var orphan = await IssuedAndSent(WcsFixture.Uid("NONE"));
+            Assert.True((await Tasks.Exception(new conveyortasksUpdateModel { Id = orphan.Id })).Successful);
+            Assert.True((await Tasks.responseConveyorTasks(new responseConveyorTasks { taskState = "3", taskId = orphan.taskId })).Successful);
+            using var con = _wcs.Connection();
+            Assert.Equal(orphan.endPoint, con.QueryFirst<string>("SELECT currentStation FROM executetasks WHERE taskId = @taskId ORDER BY Id DESC", new { orphan.taskId }));
         }
 
         [Fact]

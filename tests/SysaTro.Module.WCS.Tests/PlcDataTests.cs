@@ -140,7 +140,7 @@ namespace SysaTro.Module.WCS.Tests
             var bytes = (await Address(PLCDataType.Bytes, "1")).no;
             Assert.StartsWith("写入值数据", await Insert(bytes, "256"));
             var text = (await Address(PLCDataType.CharArrays, "3")).no;
-            Assert.StartsWith("写入值数据", await Insert(text, "abcd"));
+            Assert.StartsWith($"写入值数据不符合要求!数据类型:{PLCDataType.CharArrays}写入值:abcd", await Insert(text, "abcd"));
             Assert.Null(await Insert(text, "abc"));
 
             using var con = _wcs.Connection();

@@ -59,6 +59,10 @@ namespace SysaTro.Module.WCS.Tests
             var edit = (IResultModel<areaUpdateModel>)await areas.Edit((int)area.Id);
             Assert.Equal("Area M", edit.Data.areaName);
 
+            Assert.True((await areas.Add(new areaAddModel { areaCode = "AREA-N", areaName = "Area N" })).Successful);
+            edit.Data.areaCode = "AREA-N";
+            Assert.False((await areas.Update(edit.Data)).Successful);
+            edit.Data.areaCode = "AREA-M";
             edit.Data.areaName = "Area M2";
             Assert.True((await areas.Update(edit.Data)).Successful);
             Assert.Equal("Area M2", ((IResultModel<areaEntity>)await areas.Get((int)area.Id)).Data.areaName);

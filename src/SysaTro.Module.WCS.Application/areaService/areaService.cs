@@ -101,6 +101,11 @@ namespace SysaTro.Module.WCS.Application.areaService
 
             if (entity == null) return ResultModel.NotExists;
 
+            if (await this._repository.ExistsAsync(t => t.areaCode == model.areaCode && t.Id != model.Id))
+            {
+                return ResultModel.HasExists;
+            }
+
             _mapper.Map(model, entity);
 
             var result = await this._repository.UpdateAsync(entity);

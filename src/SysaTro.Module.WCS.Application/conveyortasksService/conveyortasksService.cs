@@ -620,7 +620,7 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService
                                         }
 
                                         executetasksEntity.facilityTaskState = FacilityTaskExcuteState.已完成;
-                                        executetasksEntity.currentStation = GetTask.startPoint;
+                                        executetasksEntity.currentStation = GetTask.endPoint;
 
                                         using (var uow = _dbContext.NewUnitOfWork())
                                         {

@@ -204,14 +204,14 @@ namespace SysaTro.Module.WCS.Application.plcdatainsertService {
                         CharLength = Convert.ToInt32(stationdetail.stationLength);
                         if (Value.Length > CharLength)
                         {
-                            CheckNews = "写入值数据不符合要求!数据类型:" + stationdetail.ToString() + "写入值:" + Value + ",长度超出设定范围";
+                            CheckNews = "写入值数据不符合要求!数据类型:" + stationdetail.stationType.ToString() + "写入值:" + Value + ",长度超出设定范围";
                         }
                         break;
                     case EnumCommon.PLCDataType.可视字符型:
                         VCharLength = Convert.ToInt32(stationdetail.stationLength);
                         if (Value.Length > VCharLength)
                         {
-                            CheckNews = "写入值数据不符合要求!数据类型:" + stationdetail.ToString() + "写入值:" + Value + ",长度超出设定范围";
+                            CheckNews = "写入值数据不符合要求!数据类型:" + stationdetail.stationType.ToString() + "写入值:" + Value + ",长度超出设定范围";
                         }
                         break;
 

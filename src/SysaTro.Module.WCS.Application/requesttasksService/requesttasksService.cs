@@ -190,6 +190,7 @@ namespace SysaTro.Module.WCS.Application.requesttasksService
                     using (var uow = _dbContext.NewUnitOfWork())
                     {
                         var Res = await this._repository.AddAsync(repositoryModel, uow);
+                        if (!Res) return ResultModel.Failed("输送线任务申请失败!");
                         IResultModel result = await _toolsService.RequestApi(requestModel, requestConveyorsUrl, model.areaId, requestModel.reqSource, requestModel.taskId);
                         if (result.Successful) uow.Commit();
                         return result;
@@ -227,6 +228,7 @@ namespace SysaTro.Module.WCS.Application.requesttasksService
                     using (var uow = _dbContext.NewUnitOfWork())
                     {
                         var Res = await this._repository.AddAsync(repositoryModel, uow);
+                        if (!Res) return ResultModel.Failed("堆垛机入库申请失败!");
                         IResultModel result = await _toolsService.RequestApi(requestModel, setStackerUrl, model.areaId, requestModel.reqSource, requestModel.taskId);
                         if (result.Successful) uow.Commit();
                         return result;
@@ -261,6 +263,7 @@ namespace SysaTro.Module.WCS.Application.requesttasksService
                         using (var uow = _dbContext.NewUnitOfWork())
                         {
                             var Res = await this._repository.AddAsync(repositoryModel, uow);
+                            if (!Res) return ResultModel.Failed("自动化设备任务申请失败!");
                             IResultModel result = await _toolsService.RequestApi(requestModel, autoDevRequestUrl, model.areaId, requestModel.reqSource, requestModel.taskId);
                             if (result.Successful) uow.Commit();
                             return result;

@@ -284,8 +284,8 @@ namespace SysaTro.Module.WCS.Application.toolsService
                     request.Timeout = 300000;
                     byte[] buffer = encoding.GetBytes(body);
                     request.ContentLength = buffer.Length;
-                    request.GetRequestStream().Write(buffer, 0, buffer.Length);
-                    HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                    using (Stream requestStream = request.GetRequestStream()) requestStream.Write(buffer, 0, buffer.Length);
+                    using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                     using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
                     {
                         return resultModel.Success(reader.ReadToEnd(), "success");
@@ -295,7 +295,7 @@ namespace SysaTro.Module.WCS.Application.toolsService
             }
             catch (Exception ex)
             {
-
+                (ex as WebException)?.Response?.Dispose();
                 return resultModel.Failed("调用接口异常:" + ex.Message);
             }
 

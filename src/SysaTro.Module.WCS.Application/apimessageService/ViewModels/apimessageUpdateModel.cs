@@ -8,6 +8,6 @@ namespace SysaTro.Module.WCS.Application.apimessageService.ViewModels
         /// 编码
         /// </summary>
         [Required(ErrorMessage = "请选择要修改的接口日志")]
-        public long Id { get; set; }
+        public long? Id { get; set; }
     }
 }

@@ -8,6 +8,6 @@ namespace SysaTro.Module.WCS.Application.areaService.ViewModels
         /// 编码
         /// </summary>
         [Required(ErrorMessage = "请选择要修改的库区管理")]
-        public int Id { get; set; }
+        public int? Id { get; set; }
     }
 }

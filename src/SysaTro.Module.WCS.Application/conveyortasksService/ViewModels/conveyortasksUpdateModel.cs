@@ -7,6 +7,6 @@ namespace SysaTro.Module.WCS.Application.conveyortasksService.ViewModels
     public class conveyortasksUpdateModel: conveyortasksAddModel
     {
         [Required(ErrorMessage = "请选择要修改的输送线任务表")]
-        public long Id {get;set;}
+        public long? Id {get;set;}
     }
 }

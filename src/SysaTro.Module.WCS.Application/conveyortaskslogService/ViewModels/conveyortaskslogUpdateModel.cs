@@ -7,6 +7,6 @@ namespace SysaTro.Module.WCS.Application.conveyortaskslogService.ViewModels
     public class conveyortaskslogUpdateModel: conveyortaskslogAddModel
     {
         [Required(ErrorMessage = "请选择要修改的输送线任务历史表")]
-        public long Id {get;set;}
+        public long? Id {get;set;}
     }
 }

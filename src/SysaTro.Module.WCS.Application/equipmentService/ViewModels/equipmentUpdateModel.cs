@@ -9,6 +9,6 @@ namespace SysaTro.Module.WCS.Application.equipmentService.ViewModels
         /// 设备表主键Id
         /// </summary>
         [Required(ErrorMessage = "请选择要修改的设备表")]
-        public long Id { get; set; }
+        public long? Id { get; set; }
     }
 }

@@ -106,6 +106,6 @@ namespace SysaTro.Module.WCS.Application.executetasksService.ViewModels
     public class executetasksUpdateModel : executetasksAddModel
     {
          [Required(ErrorMessage = "请选择要修改的任务执行表")]
-        public long Id { get; set; }
+        public long? Id { get; set; }
     }
 }

@@ -9,6 +9,6 @@ namespace SysaTro.Module.WCS.Application.executetaskslogService.ViewModels
         /// 设备任务执行表主键Id
         /// </summary>
         [Required(ErrorMessage = "请选择要修改的设备任务执行表")]
-        public long Id { get; set; }
+        public long? Id { get; set; }
     }
 }

@@ -38,6 +38,6 @@ namespace SysaTro.Module.WCS.Application.methodexecuteService.ViewModels
     public class methodexecuteUpdateModel : methodexecuteAddModel
     {
          [Required(ErrorMessage = "请选择要修改的方法执行记录表")]
-        public long Id { get; set; }
+        public long? Id { get; set; }
     }
 }

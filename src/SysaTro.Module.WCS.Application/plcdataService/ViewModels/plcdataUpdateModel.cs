@@ -11,7 +11,7 @@ namespace SysaTro.Module.WCS.Application.plcdataService.ViewModels
         /// 标识id
         /// </summary>		
         [Required(ErrorMessage = "请选择要修改的交互信息")]
-        public long Id { get; set; }
+        public long? Id { get; set; }
 
 
     }

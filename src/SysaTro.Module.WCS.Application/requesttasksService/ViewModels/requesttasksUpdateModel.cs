@@ -11,7 +11,7 @@ namespace SysaTro.Module.WCS.Application.requesttasksService.ViewModels
         /// 标识id
         /// </summary>		
         [Required(ErrorMessage = "请选择要修改的任务申请表")]
-        public long Id { get; set; }
+        public long? Id { get; set; }
 
 
     }

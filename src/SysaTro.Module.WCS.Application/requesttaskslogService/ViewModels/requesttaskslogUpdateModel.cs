@@ -11,7 +11,7 @@ namespace SysaTro.Module.WCS.Application.requesttaskslogService.ViewModels
         /// 标识id
         /// </summary>		
         [Required(ErrorMessage = "请选择要修改的任务申请历史表")]
-        public long Id { get; set; }
+        public long? Id { get; set; }
 
 
     }

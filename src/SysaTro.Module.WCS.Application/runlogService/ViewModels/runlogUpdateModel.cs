@@ -12,7 +12,7 @@ namespace SysaTro.Module.WCS.Application.runlogService.ViewModels
         /// 主键
         /// </summary>		
         [Required(ErrorMessage = "请选择要修改的运行记录表")]
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
         
     }
 }

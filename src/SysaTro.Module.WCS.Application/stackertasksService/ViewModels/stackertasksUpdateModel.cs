@@ -12,7 +12,7 @@ namespace SysaTro.Module.WCS.Application.stackertasksService.ViewModels
         /// 自增长主键
         /// </summary>		
         [Required(ErrorMessage = "请选择要修改的堆垛机任务表")]
-        public Int64 Id { get; set; }
+        public Int64? Id { get; set; }
         
     }
 }

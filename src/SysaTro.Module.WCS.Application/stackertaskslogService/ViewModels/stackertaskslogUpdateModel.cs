@@ -12,7 +12,7 @@ namespace SysaTro.Module.WCS.Application.stackertaskslogService.ViewModels
         /// 自增长主键
         /// </summary>		
         [Required(ErrorMessage = "请选择要修改的堆垛机任务历史表")]
-        public Int64 Id { get; set; }
+        public Int64? Id { get; set; }
         
     }
 }

@@ -103,6 +103,6 @@ namespace SysaTro.Module.WCS.Application.stationService.ViewModels
         /// ID
         /// </summary>
         [System.ComponentModel.DataAnnotations.Required(ErrorMessage = "请选择要修改的站点表")]
-        public long Id { get; set; }
+        public long? Id { get; set; }
     }
 }

@@ -29,6 +29,6 @@ namespace SysaTro.Module.WCS.Application.stationplctypeService.ViewModels
         /// ID
         /// </summary>
         [System.ComponentModel.DataAnnotations.Required(ErrorMessage = "请选择要修改的站点PLC数据类型")]
-        public long Id { get; set; }
+        public long? Id { get; set; }
     }
 }
